@@ -23,7 +23,7 @@ namespace Solralix {
     public enum RESULT
     {
         /// <summary>
-        /// Values are not contiguous; 2 to 4 and 9 are unassigned.
+        /// Values are not contiguous; 2 to 4 are unassigned.
         /// </summary>
         OK=0,
         /// <summary>
@@ -34,6 +34,7 @@ namespace Solralix {
         ERROR_NO_REQUIRED=6,            
         ERROR_FT_NUMBER=7,               
         ERROR_FT_ROUTE=8,                
+        ERROR_ABNORMAL=9,
         ERROR_SINGULAR_JACOBIAN=10,   
         ERROR_NO_CONVERGENCE=11,     
         ERROR_UNABLE_TO_COMPUTE=12, 

@@ -585,7 +585,7 @@ namespace SolralixSerializer
 			return a[0];
 		}
 		//Vector,Matrix
-		public static void WriteArrayRecord<T>(TextWriter sw, string key, T[] arg, ConvertToString converter)
+		public static void WriteArrayRecord<T>(TextWriter sw, string key, T[] arg, ConvertToString converter = null)
 		{
 			sw.Write(key);
 			if (arg != null)
@@ -604,7 +604,7 @@ namespace SolralixSerializer
 			}
 			WriteEOR(sw);
 		}
-		public static void WriteArrayRecord<T>(TextWriter sw, string key, T[,] arg, ConvertToString converter)
+		public static void WriteArrayRecord<T>(TextWriter sw, string key, T[,] arg, ConvertToString converter = null)
 		{
 			sw.Write(key);
 			if (arg != null)
@@ -666,7 +666,7 @@ namespace SolralixSerializer
 			return arg;
 		}
 		//List
-		public static void WriteListRecord<T>(TextWriter sw, string key, List<T> list, ConvertToString converter)
+		public static void WriteListRecord<T>(TextWriter sw, string key, List<T> list, ConvertToString converter = null)
 		{
 			sw.Write(key);
 			if (list != null)

@@ -75,7 +75,7 @@ namespace Sytator
 		{
 			// Merges the solver flag into whatever type bits the base constructor set.
 			m_type |= SYTATOR_TYPE.TYPE_LU_SOLVER;
-			m_gmsl = SytatorLuSolverAlloc(SYTATOR_TYPE.TYPE_OBJECT | SYTATOR_TYPE.TYPE_LU_SOLVER);
+			m_gmsl = SytatorLuSolverAlloc((int)(SYTATOR_TYPE.TYPE_OBJECT | SYTATOR_TYPE.TYPE_LU_SOLVER));
 		}
 		/// <summary>
 		/// The finalizer goes through the same Dispose path, so native memory is released even when

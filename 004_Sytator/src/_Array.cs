@@ -145,7 +145,7 @@ namespace Sytator
             }
             // lb is checked against LBound minus IndexBase, and ub against Count minus IndexBase.
             // The upper bound therefore allows ub == Count when IndexBase is 0.
-            if (lb < (LBound - IndexBase) || ub > (Count - IndexBase))
+            if (lb < (LBound - (int)IndexBase) || ub > (Count - (int)IndexBase))
             {   // error
                 MException.Throw("ソート範囲(" + lb + "," + ub + ")が間違っています。");
             }
@@ -168,7 +168,7 @@ namespace Sytator
             CheckSort(null, lb, ub);
             // A zero pointer means no index vector, so only the values are permuted. The final
             // IndexBase argument is passed through to the native sort.
-            SytatorHpsort(m_gmsl, (Int64)0, lb, ub, 0, IndexBase);
+            SytatorHpsort(m_gmsl, (Int64)0, lb, ub, 0, (int)IndexBase);
         }
 
         public void Sort(bool Decreasing)
@@ -176,7 +176,7 @@ namespace Sytator
             int lb = 0;
             int ub = Count - 1;
             CheckSort(null, lb, ub);
-            SytatorHpsort(m_gmsl, (Int64)0, lb, ub, Decreasing ? 1 : 0, IndexBase);
+            SytatorHpsort(m_gmsl, (Int64)0, lb, ub, Decreasing ? 1 : 0, (int)IndexBase);
         }
 
         public void Sort(VectorDenseInt Index)
@@ -184,7 +184,7 @@ namespace Sytator
             int lb = 0;
             int ub = Count - 1;
             CheckSort(Index, lb, ub);
-            SytatorHpsort(m_gmsl, _Sytator.GetPTR(Index), lb, ub, 0, IndexBase);
+            SytatorHpsort(m_gmsl, _Sytator.GetPTR(Index), lb, ub, 0, (int)IndexBase);
         }
 
         public void Sort(VectorDenseInt Index, bool Decreasing)
@@ -192,17 +192,17 @@ namespace Sytator
             int lb = 0;
             int ub = Count - 1;
             CheckSort(Index, lb, ub);
-            SytatorHpsort(m_gmsl, _Sytator.GetPTR(Index), lb, ub, Decreasing ? 1 : 0, IndexBase);
+            SytatorHpsort(m_gmsl, _Sytator.GetPTR(Index), lb, ub, Decreasing ? 1 : 0, (int)IndexBase);
         }
 
         public void Sort(VectorDenseInt Index, bool Decreasing, int lb, int ub)
         {
             // Caller bounds are in the user's index base. They are shifted to zero-based form
             // before validation. For example, with IndexBase 1, a range of 1..10 becomes 0..9.
-            lb = lb - IndexBase;
-            ub = ub - IndexBase;
+            lb = lb - (int)IndexBase;
+            ub = ub - (int)IndexBase;
             CheckSort(Index, lb, ub);
-            SytatorHpsort(m_gmsl, _Sytator.GetPTR(Index), lb, ub, Decreasing ? 1 : 0, IndexBase);
+            SytatorHpsort(m_gmsl, _Sytator.GetPTR(Index), lb, ub, Decreasing ? 1 : 0, (int)IndexBase);
         }
 
         public void Negate()
@@ -250,8 +250,8 @@ namespace Sytator
         {
             // Both start positions are shifted from the user's index base to zero-based form. N is
             // passed through unchanged as a count.
-            ix_s = ix_s - IndexBase;
-            ix_t = ix_t - IndexBase;
+            ix_s = ix_s - (int)IndexBase;
+            ix_t = ix_t - (int)IndexBase;
             return SytatorArrayCopyN(target.m_gmsl, ix_t, source.m_gmsl, ix_s, N);
         }
 
@@ -280,7 +280,7 @@ namespace Sytator
         /// </summary>
         internal void ToFortranIndex(ref int i)
         {
-            if (i < g_index_base)
+            if (i < (int)g_index_base)
             {
                 MException.Throw(gErrIndex, i); 
             }
@@ -299,7 +299,7 @@ namespace Sytator
         {
             get
             {
-                return g_index_base;
+                return (int)g_index_base;
             }
         }
 
