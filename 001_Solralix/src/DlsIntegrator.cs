@@ -221,6 +221,7 @@ class RungeKutta:Integrator
 	{
 		const FLAG flag=FLAG.COMPUTED_EVERY_TIME;
 
+		if(VariableIs==null){return;}
 		Save(0);
 		Set(pr,1,step/2);
 		pr.ComputeAlgebraic(flag,time+step/2,step/2);
@@ -229,6 +230,7 @@ class RungeKutta:Integrator
 		pr.ComputeAlgebraic(flag,time+step/2,step/2);
 		Save(2);
 		Set(pr,3,step);
+		pr.ComputeAlgebraic(flag,time+step,step);
 		Save(3);
 		int n=VariableIs.Length;
 		for(int i=0;i<n;i++)

@@ -2555,6 +2555,17 @@ namespace Solralix
             }
         }
 
+        /// <summary> 自由変数はブロックで解かれるので、ブロックの T-型変数を右辺の代わりにたどる </summary>
+        private Variable NextBlockT(Variable node)
+        {
+            if (!node.IsFree()) return null;
+            foreach (VariableT varT in m_VariableTs)
+            {
+                if (varT.T.Score == node.Score && !varT.T.IsFlagged(FLAG.DONE)) return varT.T;
+            }
+            return null;
+        }
+
         private void DeterminateTimeOrder(FLAG flagUser, FLAG flagSet)
         {
             ClearFlag(FLAG.CHECKED | FLAG.SELECTED | FLAG.DONE);
@@ -2588,7 +2599,7 @@ namespace Solralix
                     {
                         node2.SetFlag(FLAG.DONE);
                         Variable var;
-                        while ((var = node2.GetNextRightSideVariable(TreatIasS())) != null)
+                        while ((var = node2.GetNextRightSideVariable(TreatIasS()) ?? NextBlockT(node2)) != null)
                         {
                             // Any variable whose right side reaches something already flagged for
                             // this stage is flagged too, along with every variable on the walk
@@ -2925,10 +2936,10 @@ namespace Solralix
                 return time;
             }
             // The overshoot is measured relative to endTime, so an endTime of zero divides by
-            // zero. Any later time then gives positive infinity and returns -1.
+            // zero. Any later time then gives positive infinity and returns NaN.
             if (((time - endTime) / endTime) > 1e-10)
             {
-                return -1;
+                return double.NaN;
             }
             return endTime;
         }
@@ -3011,11 +3022,11 @@ namespace Solralix
                 Step = step;
                 int ii = 0;
                 double jj = startTime;
-                // TimeAdjust returns -1 once the time passes endTime by more than a relative
+                // TimeAdjust returns NaN once the time passes endTime by more than a relative
                 // 1e-10, which ends the loop; a small overshoot is snapped to endTime so the final
                 // stage still runs. For example, with endTime 10 and jj 10.0000000001 the loop
                 // runs at exactly 10, but with jj 10.5 it stops.
-                while ((jj = TimeAdjust(endTime, jj)) >= 0)
+                while (!double.IsNaN(jj = TimeAdjust(endTime, jj)))
                 {
                     ii++;
 					// While the status is RUNNING, the Time setter only moves time forward. A
@@ -3264,6 +3275,8 @@ namespace Solralix
                     if (m_fIntegrator == INTEGRATOR.BW_EULER)
                     {
                         ((BwEuler)m_Integrator).Save();
+                        // The initial pass takes no step: the integrated values stay at their start.
+                        if ((f & FLAG.COMPUTED_INITIAL_STAGE) != 0) step = 0;
                     }
                 }
             }

@@ -327,7 +327,6 @@ namespace Solralix
 							// slot in row i, so columns have to be visited in ascending j.
 							int ix = SolralixSparseGetInternalOffsetIndex( ds.mkl_sparse, i+1, j+1, counter[i] );
 							if( ix >= 0 ) {
-								counter[i]++;
 								if( IsEqual( m_fxNew[i], m_fxNow[i] ) == false ) {
 									nr ++;
 									SolralixSparseSetInternalValue( ds.mkl_sparse, ix, ( m_fxNew[i] - m_fxNow[i] ) / dx );
@@ -356,6 +355,9 @@ namespace Solralix
 			}
 			// x[j] is restored so that later columns are differenced around the unperturbed point.
 			m_xNow[j] = dsave;
+			// The row counters move past column j once, however many attempts the column took.
+			for( int i = 0; m_IsSparse && i < m_nx; i ++ )
+				if( SolralixSparseGetInternalOffsetIndex( ds.mkl_sparse, i+1, j+1, counter[i] ) >= 0 ) counter[i]++;
 		}
 
 		public override void SolveJacobian( Processor pr )

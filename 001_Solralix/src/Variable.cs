@@ -136,12 +136,12 @@ namespace Solralix
             if (DividedF != null) z = DividedF.Index;
             // Seven fields in fixed order; Restore reads them back by the same positions.
             DIO.WriteArrayRecord<int>(sw,"T", new int[] { Index, x, y, z, ID, Order, NextF }, null);
-            // Connected list is written as its count followed by each VariableF Index, one tab
-            // apart.
-            StringBuilder sb = new StringBuilder("ConnectedFs\t" + ConnectedFs.Count);
+            // Connected list is written as an array record (length, then the count followed by
+            // each VariableF Index, one tab apart, then the record counter), as Restore reads it.
+            StringBuilder sb = new StringBuilder("ConnectedFs\t" + (ConnectedFs.Count + 1) + "\t" + ConnectedFs.Count);
             for (int i = 0; i < ConnectedFs.Count; i++)
                 sb.Append("\t" + ConnectedFs[i].Index);
-            sb.Append(DIO.EOR);
+            sb.Append(DIO.EOR + "\t" + ++DIO.RecordCounter);
             sw.WriteLine(sb.ToString());
         }
         public void Restore(object parent,TextReader sr)

@@ -10,8 +10,4 @@ namespace SellaRex
         PAGE_GRAPH = 2,
         PAGE_RESULT = 3
     }
-    /// <summary>
-    /// Returns the text to show for a variable of the given processor.
-    /// </summary>
-    public delegate string SolralixVariableFilter(Solralix.Processor pr, Solralix.Variable var);
 }

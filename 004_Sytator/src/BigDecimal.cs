@@ -664,7 +664,7 @@ namespace Sytator
             this.Init();
             // The allocation size is the string's length, e.g. "123.45" reserves 6 digits.
             m_gmsl = VpAllocReal(InitialValue.Length);
-            B(VpFromString(m_gmsl, System.Text.Encoding.ASCII.GetBytes(InitialValue)), "数値文字列を指定してください（" + InitialValue + "）");
+            B(VpFromString(m_gmsl, System.Text.Encoding.ASCII.GetBytes(InitialValue + "\0")), "数値文字列を指定してください（" + InitialValue + "）");
         }
 
         /// <summary>
@@ -677,7 +677,7 @@ namespace Sytator
             this.Init();
             if (mx <= 0) MException.Throw("有効桁数は１以上を指定してください。指定桁数=" + mx);
             m_gmsl = VpAllocReal(mx);
-            B(VpFromString(m_gmsl, System.Text.Encoding.ASCII.GetBytes(InitialValue)), "数値文字列を指定してください（" + InitialValue + "）");
+            B(VpFromString(m_gmsl, System.Text.Encoding.ASCII.GetBytes(InitialValue + "\0")), "数値文字列を指定してください（" + InitialValue + "）");
         }
 
 

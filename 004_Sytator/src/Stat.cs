@@ -679,7 +679,7 @@ namespace Sytator
         /// <summary>
         /// 相関行列から相関係数行列（対角が１の行列）を作成する。
         /// </summary>
-        public MatrixDenseSymmetricDouble ParameterizeCorrelationMatrix(MatrixDenseSymmetricDouble mat)
+        public MatrixDenseSymmetricDouble ParameterizeCorrelationMatrix(MatrixDenseSymmetricDouble mat = null)
         {
             // The correlation matrix must be bound before it can be converted to coefficient form.
             // The result goes into mat, which is allocated when null.
@@ -812,9 +812,9 @@ namespace Sytator
         public void ReplaceMissingValues
         (
             Int32 m,
-            double EM_ACCURACY, 
-            Int32 EM_ITER_NUM,
-            Int32 DA_ITER_NUM
+            double EM_ACCURACY = 0, 
+            Int32 EM_ITER_NUM = 0,
+            Int32 DA_ITER_NUM = 0
         )
         {
             // Every argument that is zero or negative falls back to a default: 5 for m, 0.001
@@ -847,7 +847,7 @@ namespace Sytator
             VectorDenseDouble w,
             BACON_INITILIZER method,
             double alpha,
-            double delta
+            double delta = 0
             )
         {
             // Zero or negative alpha and delta fall back to 0.05 and 0.005.
@@ -1593,6 +1593,7 @@ namespace Sytator
         public enum BACON_INITILIZER
         {
             MAHALANOBIS = 1,
+            METHOD1 = MAHALANOBIS,
             MEDIAN = 2,
         };
 
@@ -1607,11 +1608,15 @@ namespace Sytator
             /// </summary>
             NULL = 0,
             MIN = 1,
+            Min = MIN,
             MAX = 2,
+            Max = MAX,
             MOMENT2 = 4,
             MOMENT3 = 8,
             MOMENT4 = 0x10,
             VARIANCE = 0x20,
+            VAR = VARIANCE,
+            Variance = VARIANCE,
             MOMENT3C = 0x40,
             MOMENT4C = 0x80,
             VARIATION = 0x100,
@@ -1623,6 +1628,9 @@ namespace Sytator
             SUM = 0x4000,
             MEAN_ABS_DEVIATION = 0x8000,
             MEDIAN_ABS_DEVIATION = 0x10000,
+            /// <summary>The mean is always computed (bound at construction); this bit only names it.</summary>
+            MEAN = 0x20000,
+            Mean = MEAN,
             /// <summary>
             /// ALL sets every bit of a positive Int32, so it covers all flags above, including any
             /// added later below bit 31.

@@ -1,0 +1,158 @@
+/* Sytator.C++: summary-statistics tasks behind Stat.cs (own code).
+   A task works on the n x p data matrix given to SytatorVslAlloc (rows = observations,
+   columns = variables) and holds, per property, the handle of the output bound to it
+   (SytatorVsl<Property>(task, handle); handle 0 unbinds). SytatorVslCompute(task, n, eps)
+   fills every bound output: n == 0 starts afresh from the current data, n > 0 adds the
+   current data to the observations accumulated since (blocks).
+   Computed here: Min, Max, Mean, MomentR2 (raw, 1/N), MomentC2 (variance, 1/(N-1)).
+   Other properties have their slot in the task (enum below) and are reported as not
+   computed when bound; a new property adds its bind export, accumulator and writer. */
+#include <stdlib.h>
+#include <string.h>
+#include <math.h>
+#include "sytator.h"
+#include "core.h"
+#include "rngvsl.h"
+
+enum {
+  P_SUM, P_MIN, P_MAX, P_MEAN, P_WEIGHT, P_R2, P_R3, P_R4, P_C2, P_C3, P_C4, P_VARC, P_KURT,
+  P_SKEW, P_MNAD, P_MDAD, P_COV, P_COR, P_QORDER, P_QMAT, P_COUNT
+};
+static const char *const g_prop_name[P_COUNT] = {
+  "Sum", "Min", "Max", "Mean", "Weight", "MomentR2", "MomentR3", "MomentR4", "MomentC2",
+  "MomentC3", "MomentC4", "VarC", "Kurtosis", "Skewness", "MeanAbsDeviations",
+  "MedianAbsDeviations", "CovMatrix", "CorMatrix", "StreamQuantileOrder", "StreamQuantileMatrix"
+};
+/* properties SytatorVslCompute writes (bit per property) */
+#define P_COMPUTED ((1u << P_MIN) | (1u << P_MAX) | (1u << P_MEAN) | (1u << P_R2) | (1u << P_C2))
+
+#define VSL_E_TASK (-4001)     /* not a task handle */
+#define VSL_E_DATA (-4002)     /* data matrix missing or of another width */
+#define VSL_E_OUTPUT (-4003)   /* output missing or too small */
+#define VSL_E_MEMORY (-4004)
+#define VSL_E_UNSUPPORTED (-4005)
+
+typedef struct VslTask {
+  SyMsgHead h;
+  int64_t data;
+  int p;
+  int64_t out[P_COUNT];
+  /* accumulated since the last Compute(.., 0, ..), per column */
+  double nobs;
+  double *mean, *m2, *mn, *mx;   /* mean, sum of squared deviations, minimum, maximum */
+} VslTask;
+
+static VslTask *task(int64_t h) {
+  if (!h || !sy_reg_has(h)) return NULL;
+  VslTask *t = (VslTask *)(intptr_t)h;
+  return t->h.magic == SY_VSL_MAGIC ? t : NULL;
+}
+
+static int fail(VslTask *t, int code, const char *msg, const char *detail) {
+  sy_msg_set(t ? &t->h : NULL, "%s%s", msg, detail ? detail : "");
+  return code;
+}
+
+static void reset(VslTask *t);
+
+EXPORT int64_t SytatorVslAlloc(int64_t M) {
+  SyArray *a = sy_array(M);
+  if (!a || a->kind != SY_KIND_MATRIX || a->cols < 1) { sy_msg_set(NULL, "データ行列が正しくありません。"); return 0; }
+  VslTask *t = calloc(1, sizeof *t);
+  double *w = t ? calloc((size_t)a->cols * 4, sizeof(double)) : NULL;
+  if (!w || sy_reg_add((int64_t)(intptr_t)t)) { free(w); free(t); sy_msg_set(NULL, "メモリが不足しています。"); return 0; }
+  t->h.magic = SY_VSL_MAGIC;
+  t->data = M;
+  t->p = a->cols;
+  t->mean = w; t->m2 = w + a->cols; t->mn = w + 2 * a->cols; t->mx = w + 3 * a->cols;
+  reset(t);
+  return (int64_t)(intptr_t)t;
+}
+
+/* bound outputs are not touched: their own finalizers free them */
+EXPORT void SytatorVslFree(int64_t p) {
+  VslTask *t = task(p);
+  if (!t || !sy_reg_del(p)) return;
+  free(t->mean);
+  free(t);
+}
+
+static int bind(int64_t pt, int prop, int64_t h) {
+  VslTask *t = task(pt);
+  if (!t) return fail(NULL, VSL_E_TASK, "統計タスクのハンドルが無効です。", NULL);
+  if (h && !sy_array(h)) return fail(t, VSL_E_OUTPUT, "出力のハンドルが無効です: ", g_prop_name[prop]);
+  t->out[prop] = h;
+  return 0;
+}
+EXPORT int SytatorVslMin(int64_t pt, int64_t h) { return bind(pt, P_MIN, h); }
+EXPORT int SytatorVslMax(int64_t pt, int64_t h) { return bind(pt, P_MAX, h); }
+EXPORT int SytatorVslMean(int64_t pt, int64_t h) { return bind(pt, P_MEAN, h); }
+EXPORT int SytatorVslMomentR2(int64_t pt, int64_t h) { return bind(pt, P_R2, h); }
+EXPORT int SytatorVslMomentC2(int64_t pt, int64_t h) { return bind(pt, P_C2, h); }
+
+static void reset(VslTask *t) {
+  t->nobs = 0;
+  for (int j = 0; j < t->p; j++) { t->mean[j] = 0; t->m2[j] = 0; t->mn[j] = INFINITY; t->mx[j] = -INFINITY; }
+}
+
+/* adds the rows of the data matrix: per column a two-pass block mean and sum of squared
+   deviations, merged with the accumulated ones (Chan et al.) */
+static int accumulate(VslTask *t, SyArray *a) {
+  int n = a->rows;
+  double *dd = (a->shape == SY_GENERAL) ? sy_dd(a) : NULL;
+  double *col = dd ? NULL : malloc(sizeof(double) * (n ? n : 1));
+  if (!dd && !col) return fail(t, VSL_E_MEMORY, "メモリが不足しています。", NULL);
+  for (int j = 0; j < t->p; j++) {
+    const double *x = dd ? dd + (size_t)j * a->ld : col;
+    if (!dd) for (int i = 0; i < n; i++) col[i] = sy_get_d(a, i + 1, j + 1);
+    double s = 0, mb, c = 0, q = 0, lo = t->mn[j], hi = t->mx[j];
+    for (int i = 0; i < n; i++) { s += x[i]; if (x[i] < lo) lo = x[i]; if (x[i] > hi) hi = x[i]; }
+    mb = n ? s / n : 0;
+    for (int i = 0; i < n; i++) { double d = x[i] - mb; c += d; q += d * d; }
+    if (n) { mb += c / n; q -= c * c / n; }
+    double N = t->nobs + n, delta = mb - t->mean[j];
+    if (N > 0) {
+      t->mean[j] += delta * n / N;
+      t->m2[j] += q + delta * delta * t->nobs * n / N;
+    }
+    t->mn[j] = lo; t->mx[j] = hi;
+  }
+  free(col);
+  t->nobs += n;
+  return 0;
+}
+
+static int write_out(VslTask *t, int prop) {
+  SyArray *o = sy_array(t->out[prop]);
+  if (!o) return fail(t, VSL_E_OUTPUT, "出力のハンドルが無効です: ", g_prop_name[prop]);
+  if (sy_size(o) < t->p) return fail(t, VSL_E_OUTPUT, "出力の大きさが列数より小さい: ", g_prop_name[prop]);
+  double N = t->nobs;
+  for (int j = 0; j < t->p; j++) {
+    double v = 0;
+    switch (prop) {
+      case P_MIN: v = t->mn[j]; break;
+      case P_MAX: v = t->mx[j]; break;
+      case P_MEAN: v = t->mean[j]; break;
+      case P_R2: v = t->m2[j] / N + t->mean[j] * t->mean[j]; break;
+      case P_C2: v = t->m2[j] / (N - 1); break;
+    }
+    if (sy_set_d(o, j + 1, 1, v) <= -2) return fail(t, VSL_E_OUTPUT, "出力に書き込めません: ", g_prop_name[prop]);
+  }
+  return 0;
+}
+
+EXPORT int SytatorVslCompute(int64_t s, int32_t n, double eps) {
+  VslTask *t = task(s);
+  if (!t) return fail(NULL, VSL_E_TASK, "統計タスクのハンドルが無効です。", NULL);
+  t->h.msg[0] = 0;
+  SyArray *a = sy_array(t->data);
+  if (!a || a->kind != SY_KIND_MATRIX || a->cols != t->p) return fail(t, VSL_E_DATA, "データ行列が無効か列数が変わっています。", NULL);
+  for (int k = 0; k < P_COUNT; k++)
+    if (t->out[k] && !(P_COMPUTED & (1u << k)))
+      return fail(t, VSL_E_UNSUPPORTED, "この統計量は計算できません: ", g_prop_name[k]);
+  if (n == 0) reset(t);
+  int rc = accumulate(t, a);
+  for (int k = 0; k < P_COUNT && !rc; k++)
+    if (t->out[k]) rc = write_out(t, k);
+  return rc;
+}

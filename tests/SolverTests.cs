@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Examples;
+using Xunit;
+
+namespace Sytator.Tests {
+    /// <summary>The Le, Lls, Svd and Egv examples as their buttons run them, and the singular LU case.</summary>
+    public class SolverTests {
+        /// <summary>Runs an example as its button does (dialogs closed as a user would) and returns what it printed.</summary>
+        static string Run(Action test) {
+            TextWriter old = Console.Out;
+            var sw = new StringWriter();
+            try {
+                using (new Dialogs()) {
+                    Console.SetOut(sw);
+                    test();
+                }
+            } finally {
+                Console.SetOut(old);
+            }
+            return sw.ToString();
+        }
+
+        /// <summary>The numbers printed under each occurrence of a title (T.P blocks end at a blank line).</summary>
+        static List<double[]> Blocks(string output, string title) {
+            var res = new List<double[]>();
+            string[] lines = output.Replace("\r", "").Split('\n');
+            for (int i = 0; i < lines.Length; i++) {
+                if (lines[i].TrimEnd() != title) continue;
+                var nums = new List<double>();
+                for (int k = i + 1; k < lines.Length && lines[k].Trim() != ""; k++)
+                    foreach (Match m in Regex.Matches(lines[k], @"-?\d+\.\d+"))
+                        nums.Add(double.Parse(m.Value, System.Globalization.CultureInfo.InvariantCulture));
+                res.Add(nums.ToArray());
+            }
+            return res;
+        }
+
+        static void Near(double[] expected, double[] actual, double tol) {
+            Assert.Equal(expected.Length, actual.Length);
+            for (int i = 0; i < expected.Length; i++)
+                Assert.True(Math.Abs(expected[i] - actual[i]) <= tol, "[" + i + "] " + expected[i] + " != " + actual[i]);
+        }
+
+        static void Zeros(string output, string titleStart, int count) {
+            var blocks = Regex.Matches(output, "^" + Regex.Escape(titleStart) + ".*$", RegexOptions.Multiline)
+                .Cast<Match>().Select(m => m.Value.TrimEnd('\r')).Distinct()
+                .SelectMany(t => Blocks(output, t)).ToList();
+            Assert.Equal(count, blocks.Count);
+            foreach (double[] b in blocks) Near(new double[b.Length], b, 0.0005);
+        }
+
+        /// <summary>An n x n identity as printed: per entry one number (real) or two (complex).</summary>
+        static double[] Identity(int n, int per) {
+            var r = new double[n * n * per];
+            for (int i = 0; i < n; i++) r[(i * n + i) * per] = 1;
+            return r;
+        }
+
+        static double After(string output, string label) {
+            Match m = Regex.Match(output, Regex.Escape(label) + @"\s*(\S+)");
+            Assert.True(m.Success, label);
+            return double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        [Fact]
+        public void LeSolvesSparseDenseAndComplexSymmetricSystems() {
+            string o = Run(TestLe.Test);
+            double[] x = { 1, -1.038, 1, -1.231, 1, -0.269, 1, 0.385 };
+            List<double[]> xs = Blocks(o, "X=");
+            Assert.Equal(2, xs.Count);
+            Near(x, xs[0], 0.0005);
+            Near(x, xs[1], 0.0005);
+            Near(new[] { -0.665, 1.218, 0.494, -0.393, 0.481, 0.821, 0.761, 0.416 }, Blocks(o, "x=")[0], 0.0005);
+            Zeros(o, "(A*X-B)=", 2);
+            Zeros(o, "(A*x-b)=", 1);
+        }
+
+        [Fact]
+        public void LuOfASingularMatrixRaisesTheLibraryError() {
+            using (new Dialogs()) {
+                var m = new MatrixSparseSymmetricDouble(2);
+                m[1, 1] = 1; m[1, 2] = 2; m[2, 2] = 4;
+                MException e = Assert.Throws<MException>(() => LuSolver.Create(m));
+                Assert.Contains("LU 因子分解でエラー", e.Message);
+            }
+        }
+
+        [Fact]
+        public void LlsSolvesLeastSquaresAndTheConstrainedFit() {
+            string o = Run(TestLls.Test);
+            Assert.Equal(-1.875, After(o, "b[1]="), 10);
+            Assert.Equal(1.0, After(o, "b[2]="), 10);
+            Assert.Equal(1.0, After(o, "b[3]="), 10);
+            Assert.True(Math.Abs(After(o, "(B * x - d).NormE() =")) < 1e-12);
+            Assert.Equal(2.27607363283981, After(o, "(A * x - c).NormE() ="), 10);
+        }
+
+        [Fact]
+        public void SvdGivesSingularValuesAndOrthogonalFactors() {
+            string o = Run(TestSvd.Test);
+            Near(new double[] { 9, 0, 0, 0, 6, 0, 0, 0, 3 }, Blocks(o, "s")[0], 0.0005);
+            Near(Identity(3, 1), Blocks(o, "U*UT")[0], 0.0005);
+            Near(Identity(3, 1), Blocks(o, "V*VT")[0], 0.0005);
+            Near(Identity(3, 2), Blocks(o, "U*U.TransposeConjugate()")[0], 0.0005);
+            Near(Identity(4, 2), Blocks(o, "V*V.TransposeConjugate()")[0], 0.0005);
+            Near(new[] { 21.755, 0, 0, 0, 0, 0, 0, 0, 0, 0, 16.595, 0, 0, 0, 0, 0, 0, 0, 0, 0, 3.973, 0, 0, 0 },
+                Blocks(o, "s:")[0], 0.0005);
+            MatchCollection res = Regex.Matches(o, @"\(A, U \* s \* V\)\.NormE\(\)=(\S+)");
+            Assert.Equal(2, res.Count);
+            foreach (Match m in res) Assert.True(double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) < 1e-12);
+            Zeros(o, "A * VT.Columns[", 6);
+            Zeros(o, "UT.Rows[", 6);
+        }
+
+        [Fact]
+        public void EgvGivesEigenvaluesOfGeneralSymmetricAndGeneralizedHermitian() {
+            string o = Run(TestEgv.Test);
+            List<double[]> v = Blocks(o, "eigen_values:");
+            Assert.Equal(3, v.Count);
+            double[] sym = { 0.710, 0.824, 6.577, 7.525, 7.944 };
+            Near(sym, v[0].OrderBy(d => d).ToArray(), 0.0005);
+            Near(sym, v[1], 0.0005);
+            Near(new[] { -3.236, 0, 1.218, 0, 1.236, 0, 14.782, 0 }, v[2], 0.0005);
+            Zeros(o, "A*eigen_vectors[", 5);
+            Zeros(o, "S*eigen_vectors[", 5);
+            Zeros(o, "A*eigen_vectors.Columns[", 4);
+        }
+    }
+}
