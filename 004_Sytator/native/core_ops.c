@@ -44,6 +44,7 @@ static int scalar_op(int64_t p, SyComplex v, int n, int op) {
 }
 EXPORT int SytatorArrayMultDD(int64_t p, double v, int n) { SyComplex z = {v, 0}; return scalar_op(p, z, n, OP_MUL); }
 EXPORT int SytatorArrayDivDD(int64_t p, double v, int n) { SyComplex z = {v, 0}; return scalar_op(p, z, n, OP_DIV); }
+EXPORT int SytatorArrayMultCC(int64_t p, SyComplex v, int n) { return scalar_op(p, v, n, OP_MUL); }
 
 EXPORT int SytatorArrayConjugate(int64_t p) {
   SyArray *a = sy_array(p);

@@ -21,7 +21,10 @@ enum { BC_NAK = 1, BC_FREE = 2, BC_1L = 4, BC_1R = 8, BC_2L = 16, BC_2R = 32, BC
 
 typedef struct { double result; int status; } DfResult;
 
+#define DF_MAGIC 0x53594446u /* first word, tells a task from other handles */
+
 typedef struct {
+  uint32_t magic;
   int64_t hx, hy;
   int nx, ny, ymat;
   int order, type, bc;
@@ -32,7 +35,9 @@ typedef struct {
   char msg[512];
 } DfTask;
 
-static DfTask *task(int64_t p) { return (p && sy_reg_has(p)) ? (DfTask *)(intptr_t)p : NULL; }
+static DfTask *task(int64_t p) {
+  return (p && sy_reg_has(p) && ((DfTask *)(intptr_t)p)->magic == DF_MAGIC) ? (DfTask *)(intptr_t)p : NULL;
+}
 
 static int fail(DfTask *t, const char *m) {
   snprintf(t->msg, sizeof t->msg, "%s", m);
@@ -48,7 +53,7 @@ EXPORT int64_t SytatorDfAlloc(int64_t x, int64_t y, int hint) {
   if (nx < 2 || (ymat ? ya->rows : (int)sy_size(ya)) != nx) return 0;
   DfTask *t = calloc(1, sizeof *t);
   if (!t) return 0;
-  t->hx = x; t->hy = y; t->nx = nx; t->ymat = ymat; t->ny = ymat ? ya->cols : 1;
+  t->magic = DF_MAGIC; t->hx = x; t->hy = y; t->nx = nx; t->ymat = ymat; t->ny = ymat ? ya->cols : 1;
   t->order = O_LINEAR;
   strcpy(t->msg, "OK");
   if (sy_reg_add((int64_t)(intptr_t)t) != 0) { free(t); return 0; }
@@ -56,8 +61,9 @@ EXPORT int64_t SytatorDfAlloc(int64_t x, int64_t y, int hint) {
 }
 
 EXPORT void SytatorDfFree(int64_t p) {
-  if (!p || !sy_reg_del(p)) return;
+  if (!task(p) || !sy_reg_del(p)) return;
   DfTask *t = (DfTask *)(intptr_t)p;
+  t->magic = 0;
   free(t->x); free(t->c); free(t);
 }
 

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using Examples;
+using Xunit;
+
+namespace Sytator.Tests {
+    public class BigDecimalTests {
+        static BigDecimal D(string s) { return new BigDecimal(s); }
+
+        /// <summary>The "BigDecimal" button: TestBigDecimal.Test() prints Sqrt(3), PI, E, Sin, Cos, Log to 100 digits.</summary>
+        [Fact]
+        public void BigDecimalExamplePrintsTheDigits() {
+            var sw = new StringWriter();
+            TextWriter old = Console.Out;
+            using (var d = new Dialogs()) {
+                Console.SetOut(sw);
+                try { TestBigDecimal.Test(); } finally { Console.SetOut(old); }
+            }
+            string o = sw.ToString().Replace(" ", "");
+            File.WriteAllText("/tmp/bdw/out.txt", sw.ToString());
+            Assert.Contains("Sqrt(3)=0.1732050807568877293527446341505872366942805253810380628055806979451933016908800037081146186757248576E1", o);
+            Assert.Contains("LengthRound(10,BigDecimal.ROUND_MODE.HALF_UP)=1.732050808\n", o);
+            Assert.Contains("PointRound(10,BigDecimal.ROUND_MODE.FLOOR)=1.7320508075\n", o);
+            Assert.Contains("b.ToString(\"+F,10\")=+1.7320508075,6887729352,744634151\n", o);
+            Assert.Contains("PI(100)=0.3141592653589793238462643383279502884197169399375105820974944592307816406286208998628034825342117068E1", o);
+            Assert.Contains("Sin(100)=-0.5063656411097587936565576104597854320650327212906573234433924735943579134194766964992366645129273922E0", o);
+            Assert.Contains("Cos(100)=0.8623188722876839341019385139508425355100840085355108292801621126927210880509266241030951056842772851E0", o);
+            Assert.Contains("E(100)=0.2718281828459045235360287471352662497757247093699959574966967627724076630353547594571382178525166427E1", o);
+            Assert.Contains("Log(e)=0.1E1", o);
+            Assert.Contains("R[9]=", o);
+        }
+
+        /// <summary>Each round mode at a tie, above a tie and on a negative value (PointRound to one decimal).</summary>
+        [Fact]
+        public void RoundModes() {
+            using (new Dialogs()) {
+                var cases = new[] {
+                    //  mode                          1.25   -1.25   1.35   1.26
+                    Tuple.Create(BigDecimal.ROUND_MODE.UP,        "1.3", "-1.3", "1.4", "1.3"),
+                    Tuple.Create(BigDecimal.ROUND_MODE.DOWN,      "1.2", "-1.2", "1.3", "1.2"),
+                    Tuple.Create(BigDecimal.ROUND_MODE.HALF_UP,   "1.3", "-1.3", "1.4", "1.3"),
+                    Tuple.Create(BigDecimal.ROUND_MODE.HALF_DOWN, "1.2", "-1.2", "1.3", "1.3"),
+                    Tuple.Create(BigDecimal.ROUND_MODE.CEIL,      "1.3", "-1.2", "1.4", "1.3"),
+                    Tuple.Create(BigDecimal.ROUND_MODE.FLOOR,     "1.2", "-1.3", "1.3", "1.2"),
+                    Tuple.Create(BigDecimal.ROUND_MODE.HALF_EVEN, "1.2", "-1.2", "1.4", "1.3"),
+                };
+                foreach (var c in cases) {
+                    Assert.Equal(c.Item2, D("1.25").PointRound(1, c.Item1).ToString(" F").Trim());
+                    Assert.Equal(c.Item3, D("-1.25").PointRound(1, c.Item1).ToString(" F").Trim());
+                    Assert.Equal(c.Item4, D("1.35").PointRound(1, c.Item1).ToString(" F").Trim());
+                    Assert.Equal(c.Item5, D("1.26").PointRound(1, c.Item1).ToString(" F").Trim());
+                }
+                Assert.Equal("130.0", D("125").PointRound(-1, BigDecimal.ROUND_MODE.HALF_UP).ToString(" F").Trim());
+            }
+        }
+
+        /// <summary>Div to a given number of digits rounds the quotient in the current mode and returns r = a - b*c.</summary>
+        [Fact]
+        public void DivisionToAGivenPrecision() {
+            using (new Dialogs()) {
+                BigDecimal r = null;
+                BigDecimal q = BigDecimal.Div(null, ref r, D("2"), D("3"), 20);
+                Assert.Equal(" 0.66666666666666666667E0", q.ToString(" E"));
+                Assert.Equal("-0.1E-19", r.ToString(" E"));
+                r = null;
+                q = BigDecimal.Div(null, ref r, D("1e10"), D("7e-3"), 20);
+                Assert.Equal(" 0.14285714285714285714E13", q.ToString(" E"));
+                Assert.Equal(" 0.2E-9", r.ToString(" E"));
+                Assert.Equal(BigDecimal.DECIMAL_TYPE.POSITIVE_INFINITY, (D("1") / D("0")).ValueType);
+            }
+        }
+
+        /// <summary>Values held with different precision compare by value.</summary>
+        [Fact]
+        public void ComparisonAcrossPrecisions() {
+            using (new Dialogs()) {
+                Assert.True(D("0.5000") == D("0.5"));
+                Assert.True(D("-0") == D("0"));
+                BigDecimal s20 = D("2").Sqrt(20), s50 = D("2").Sqrt(50);
+                Assert.True(s20 < s50);                  // 1.4142135623730950488 < 1.41421356237309504880168...
+                Assert.True(s50.LengthRound(20) == s20);
+                Assert.Equal(-1, BigDecimal.Compare(D("-1e-5"), D("-2e-6")));
+                Assert.Equal(1, BigDecimal.Compare(D("1e5"), D("99999.9999999999999999999")));
+                Assert.Equal(999, BigDecimal.Compare(D("NaN"), D("1")));
+            }
+        }
+
+        /// <summary>A malformed number string raises the library's error.</summary>
+        [Fact]
+        public void MalformedStringThrows() {
+            using (new Dialogs()) {
+                foreach (string s in new[] { "1.2.3", "12x", "1e", "-", "." }) {
+                    Exception ex = Assert.ThrowsAny<Exception>(() => new BigDecimal(s));
+                    Assert.Equal("MException", ex.GetType().Name);
+                    Assert.Contains("数値文字列を指定してください（" + s + "）", ex.Message);
+                }
+            }
+        }
+    }
+}
