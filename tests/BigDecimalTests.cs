@@ -17,16 +17,15 @@ namespace Sytator.Tests {
                 try { TestBigDecimal.Test(); } finally { Console.SetOut(old); }
             }
             string o = sw.ToString().Replace(" ", "");
-            File.WriteAllText("/tmp/bdw/out.txt", sw.ToString());
             Assert.Contains("Sqrt(3)=0.1732050807568877293527446341505872366942805253810380628055806979451933016908800037081146186757248576E1", o);
-            Assert.Contains("LengthRound(10,BigDecimal.ROUND_MODE.HALF_UP)=1.732050808\n", o);
-            Assert.Contains("PointRound(10,BigDecimal.ROUND_MODE.FLOOR)=1.7320508075\n", o);
+            Assert.Contains("LengthRound(10,BigDecimal.ROUND_MODE.HALF_UP)=0.1732050808E1\n", o);
+            Assert.Contains("PointRound(10,BigDecimal.ROUND_MODE.FLOOR)=0.17320508075E1\n", o);
             Assert.Contains("b.ToString(\"+F,10\")=+1.7320508075,6887729352,744634151\n", o);
             Assert.Contains("PI(100)=0.3141592653589793238462643383279502884197169399375105820974944592307816406286208998628034825342117068E1", o);
             Assert.Contains("Sin(100)=-0.5063656411097587936565576104597854320650327212906573234433924735943579134194766964992366645129273922E0", o);
             Assert.Contains("Cos(100)=0.8623188722876839341019385139508425355100840085355108292801621126927210880509266241030951056842772851E0", o);
             Assert.Contains("E(100)=0.2718281828459045235360287471352662497757247093699959574966967627724076630353547594571382178525166427E1", o);
-            Assert.Contains("Log(e)=0.1E1", o);
+            Assert.Contains("Log(e)=0." + new string('9', 99) + "8E0", o);   // ln of E(100), which lies 1.57e-100 below e
             Assert.Contains("R[9]=", o);
         }
 

@@ -1,0 +1,108 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using SellaRex;
+using Solralix;
+using Xunit;
+
+namespace Sytator.Tests {
+    public class SellaRexTests {
+        /// <summary>x' = -x, x(0) = 1 (Euler, so x(k h) = 0.9^k with h = 0.1) and y = 2x, both printed.</summary>
+        static Processor Decay() {
+            Processor.Silent = true;
+            Processor pr = new Processor("decay") { UseMklSolver = false, IntegrationMethod = INTEGRATOR.EULER };
+            Variable x = new Variable(pr, "x", USERFLAG.INTEGRATED | USERFLAG.PRINT_EVERY_TIME, 1.0);
+            Variable dx = new Variable(pr, "dx", USERFLAG.NULL, 0.0, x);
+            dx.ComputeValueAt = (p, s, t, h) => -s[1];
+            x.SetRightSideVariables(dx);
+            Variable y = new Variable(pr, "y", USERFLAG.PRINT_EVERY_TIME, 0.0, x);
+            y.ComputeValueAt = (p, s, t, h) => 2.0 * s[1];
+            Assert.Equal(RESULT.OK, pr.DeterminateOrder());
+            return pr;
+        }
+
+        /// <summary>The current page drawn as the canvas draws it (millimetres), as PNG bytes.</summary>
+        static byte[] Picture(SolralixCanvas c) {
+            using (Bitmap bmp = new Bitmap(800, 700))
+            using (MemoryStream ms = new MemoryStream()) {
+                using (Graphics g = Graphics.FromImage(bmp)) {
+                    g.Clear(Color.White);
+                    g.PageUnit = GraphicsUnit.Millimeter;
+                    g.ScaleTransform(0.5f, 0.5f);
+                    c.PaintPage(g, c.CurrentPage);
+                }
+                bmp.Save(ms, ImageFormat.Png);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void ShowRunsTheModelAndOpensTheViewerOnItsGraphs() {
+            Processor pr = Decay();
+            SellaRexBox box = new SellaRexBox();
+            box.FirstPage = OPEN_PAGE.PAGE_GRAPH;
+            using (var d = new Dialogs()) {
+                box.Show(null, pr, 0.0, 1.0, 0.1);
+                Assert.Contains("SellaRex - decay|", d.Seen);
+                Assert.DoesNotContain(d.Seen, s => s.StartsWith("SellaRex メッセージ"));
+            }
+            // One graph (one page) per printed variable; drawing sets the axes to the data range.
+            Assert.Equal(new[] { "x", "y" }, box.Canvas.Pages.Select(p => p.Graphs[0].ID));
+            Picture(box.Canvas);
+            SolralixGraph graph = box.Canvas.Pages[0].Graphs[0];
+            Assert.Equal(0f, graph.AxisX.Min);
+            Assert.Equal(1f, graph.AxisX.Max, 6);
+            Assert.Equal(Math.Pow(0.9, 10), graph.AxisY.Min, 6);
+            Assert.Equal(1f, graph.AxisY.Max);
+        }
+
+        [Fact]
+        public void RunSamplesEveryStepAndAppendsALaterRun() {
+            Processor pr = Decay();
+            SellaRexBox box = new SellaRexBox();
+            using (var d = new Dialogs()) {
+                box.Run(pr, 0.0, 1.0, 0.1);
+                DataGridView grid = box.Canvas.Data.ResultGrid;
+                Assert.Equal(new[] { "時間", "x", "y" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                Assert.Equal(11, grid.Rows.Count);
+                for (int k = 0; k <= 10; k++) {
+                    DataGridViewCellCollection r = grid.Rows[k].Cells;
+                    Assert.Equal(0.1 * k, double.Parse((string)r[0].Value), 12);
+                    Assert.Equal(Math.Pow(0.9, k), double.Parse((string)r[1].Value), 12);
+                    Assert.Equal(2.0 * Math.Pow(0.9, k), double.Parse((string)r[2].Value), 12);
+                }
+                // Run keeps the rows of the earlier run (it sets ClearSamplingData = false).
+                box.Run(pr, 1.0, 2.0, 0.1);
+                Assert.Equal(22, grid.Rows.Count);
+                Assert.Equal(2.0, double.Parse((string)grid.Rows[21].Cells[0].Value), 12);
+                Assert.Equal(Math.Pow(0.9, 20), double.Parse((string)grid.Rows[21].Cells[1].Value), 12);
+                Assert.Empty(d.Seen.Where(s => s.StartsWith("SellaRex")));
+            }
+        }
+
+        [Fact]
+        public void LayoutSavedThroughDioLoadsBackToTheSamePicture() {
+            Processor pr = Decay();
+            SellaRexBox box = new SellaRexBox();
+            using (var d = new Dialogs()) box.Run(pr, 0.0, 1.0, 0.1);
+            SolralixCanvas c = box.Canvas;
+            SolralixGraph g = c.Pages[0].Graphs[0];
+            g.Legend.MoveTo(g.Left + 5, g.Top + 5);
+            g.AxisY.ValueFormat = "F3";
+            string file = Path.GetTempFileName();
+            try {
+                SolralixCanvas.ParentForm.SaveLayout(file);
+                byte[] saved = Picture(c);
+                c.ResetPages();
+                Assert.NotEqual(saved, Picture(c));
+                SolralixCanvas.ParentForm.LoadLayout(file);
+                Assert.Equal(saved, Picture(c));
+            } finally {
+                File.Delete(file);
+            }
+        }
+    }
+}
