@@ -2561,7 +2561,11 @@ namespace Solralix
             if (!node.IsFree()) return null;
             foreach (VariableT varT in m_VariableTs)
             {
-                if (varT.T.Score == node.Score && !varT.T.IsFlagged(FLAG.DONE)) return varT.T;
+                if (varT.T.Score == node.Score && !varT.T.IsFlagged(FLAG.DONE))
+                {
+                    varT.T.SetFlag(FLAG.DONE);
+                    return varT.T;
+                }
             }
             return null;
         }

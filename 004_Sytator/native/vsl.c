@@ -5,8 +5,8 @@
    fills every bound output: n == 0 starts afresh from the current data, n > 0 adds the
    current data to the observations accumulated since (blocks).
    Computed here: Min, Max, Mean, MomentR2 (raw, 1/N), MomentC2 (variance, 1/(N-1)).
-   Other properties have their slot in the task (enum below) and are reported as not
-   computed when bound; a new property adds its bind export, accumulator and writer. */
+   The properties of P_STAT (rngvsl.h) and the other task functions are in stat.c; the
+   Weight slot is reported as not computed when bound. */
 #include <stdlib.h>
 #include <string.h>
 #include <math.h>
@@ -14,10 +14,6 @@
 #include "core.h"
 #include "rngvsl.h"
 
-enum {
-  P_SUM, P_MIN, P_MAX, P_MEAN, P_WEIGHT, P_R2, P_R3, P_R4, P_C2, P_C3, P_C4, P_VARC, P_KURT,
-  P_SKEW, P_MNAD, P_MDAD, P_COV, P_COR, P_QORDER, P_QMAT, P_COUNT
-};
 static const char *const g_prop_name[P_COUNT] = {
   "Sum", "Min", "Max", "Mean", "Weight", "MomentR2", "MomentR3", "MomentR4", "MomentC2",
   "MomentC3", "MomentC4", "VarC", "Kurtosis", "Skewness", "MeanAbsDeviations",
@@ -31,16 +27,6 @@ static const char *const g_prop_name[P_COUNT] = {
 #define VSL_E_OUTPUT (-4003)   /* output missing or too small */
 #define VSL_E_MEMORY (-4004)
 #define VSL_E_UNSUPPORTED (-4005)
-
-typedef struct VslTask {
-  SyMsgHead h;
-  int64_t data;
-  int p;
-  int64_t out[P_COUNT];
-  /* accumulated since the last Compute(.., 0, ..), per column */
-  double nobs;
-  double *mean, *m2, *mn, *mx;   /* mean, sum of squared deviations, minimum, maximum */
-} VslTask;
 
 static VslTask *task(int64_t h) {
   if (!h || !sy_reg_has(h)) return NULL;
@@ -73,6 +59,7 @@ EXPORT int64_t SytatorVslAlloc(int64_t M) {
 EXPORT void SytatorVslFree(int64_t p) {
   VslTask *t = task(p);
   if (!t || !sy_reg_del(p)) return;
+  sy_vsl_stat_free(t);
   free(t->mean);
   free(t);
 }
@@ -148,11 +135,11 @@ EXPORT int SytatorVslCompute(int64_t s, int32_t n, double eps) {
   SyArray *a = sy_array(t->data);
   if (!a || a->kind != SY_KIND_MATRIX || a->cols != t->p) return fail(t, VSL_E_DATA, "データ行列が無効か列数が変わっています。", NULL);
   for (int k = 0; k < P_COUNT; k++)
-    if (t->out[k] && !(P_COMPUTED & (1u << k)))
+    if (t->out[k] && !((P_COMPUTED | P_STAT) & (1u << k)))
       return fail(t, VSL_E_UNSUPPORTED, "この統計量は計算できません: ", g_prop_name[k]);
   if (n == 0) reset(t);
   int rc = accumulate(t, a);
   for (int k = 0; k < P_COUNT && !rc; k++)
-    if (t->out[k]) rc = write_out(t, k);
-  return rc;
+    if (t->out[k] && (P_COMPUTED & (1u << k))) rc = write_out(t, k);
+  return rc ? rc : sy_vsl_stat_compute(t, a, n);
 }

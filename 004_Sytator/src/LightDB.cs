@@ -272,7 +272,7 @@ namespace Sytator
             int optKey = 0;
             m_stPath = "";
             Encoding jisEncoding = Encoding.GetEncoding("Shift_JIS");
-            int ret = LDB_Open(m_gmsl, Encoding.Convert(Encoding.Unicode, jisEncoding, Encoding.Unicode.GetBytes(stDbPath)),
+            int ret = LDB_Open(m_gmsl, Encoding.Convert(Encoding.Unicode, jisEncoding, Encoding.Unicode.GetBytes(stDbPath + "\0")),
                                         Encoding.ASCII.GetBytes("N "),
                                         (int)m_ldbKeyType, m_sKey, (int)m_ldbDataType, m_sData, user, optKey);
             if (ret != 0) {
@@ -289,7 +289,7 @@ namespace Sytator
             int optKey = 0;
             m_stPath = "";
             Encoding jisEncoding = Encoding.GetEncoding("Shift_JIS");
-            int ret = LDB_Open(m_gmsl, Encoding.Convert(Encoding.Unicode, jisEncoding, Encoding.Unicode.GetBytes(stDbPath)),
+            int ret = LDB_Open(m_gmsl, Encoding.Convert(Encoding.Unicode, jisEncoding, Encoding.Unicode.GetBytes(stDbPath + "\0")),
                                         Encoding.ASCII.GetBytes("NT"),
                                         (int)m_ldbKeyType, m_sKey, (int)m_ldbDataType, m_sData, user, optKey);
             if (ret != 0)
@@ -322,7 +322,7 @@ namespace Sytator
                 mode = Encoding.ASCII.GetBytes("OW");
             }
             Encoding jisEncoding = Encoding.GetEncoding("Shift_JIS");
-            int ret = LDB_Open(m_gmsl, Encoding.Convert(Encoding.Unicode, jisEncoding, Encoding.Unicode.GetBytes(stDbPath)),
+            int ret = LDB_Open(m_gmsl, Encoding.Convert(Encoding.Unicode, jisEncoding, Encoding.Unicode.GetBytes(stDbPath + "\0")),
                                         mode,
                                         (int)m_ldbKeyType, m_sKey, (int)m_ldbDataType, m_sData, user, optKey);
             if (ret != 0)

@@ -321,10 +321,10 @@ namespace Examples
         private int Freq(int[] freq, double min, double max, VectorDenseDouble vals)
         {
             int n = vals.Count;
-            int n_bits = freq.Length-1;
+            int n_bits = freq.Length;
 
-            // The bin width is the range over freq.Length - 1. For example, -3 to 3 with 100
-            // entries gives a width of 6/99.
+            // The bin width is the range over freq.Length, as in Draw. For example, -3 to 3 with
+            // 100 entries gives a width of 6/100.
             double w = (max - min) / n_bits;
 			// If max does not exceed min, every value is the same whole number, so no width can be
 			// formed. The method then returns freq.Length without scanning.
@@ -337,8 +337,9 @@ namespace Examples
             // Stat.
             for (int i = 1; i <= n; i++)
             {
-                // The bin index is the offset from min in whole bin widths, truncated toward zero.
-                int j = (int)((vals[i] - min) / w);
+                // The bin index is the offset from min in whole bin widths, truncated toward zero;
+                // a value equal to max is kept in the last bin.
+                int j = Math.Min((int)((vals[i] - min) / w), n_bits - 1);
                 freq[j]++;
                 if (f_max < freq[j]) f_max = freq[j];
             }

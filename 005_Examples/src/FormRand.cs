@@ -322,10 +322,10 @@ namespace Examples
 		private int Freq(int[] freq, double min, double max, VectorDenseDouble vals)
 		{
 			int n = vals.Count;
-			// Values are spread over freq.Length - 1 equal bins so that a value equal to max lands
-			// in the last slot. For example, with min 0, max 1 and 100 slots, binwidth is 1/99,
-			// and the value 1.0 goes to bin 99.
-			int m = freq.Length - 1;
+			// Values are spread over freq.Length equal bins, the same width Draw plots with. For
+			// example, with min 0, max 1 and 100 slots, binwidth is 1/100; a value equal to max
+			// goes to the last bin, 99.
+			int m = freq.Length;
 
 			double binwidth = (max - min) / m;
 			int mx = 0;
@@ -342,8 +342,8 @@ namespace Examples
 			for (int i = 1; i <= n; i++)
 			{
 				// min is at or below every value and max is at or above every value, so bin always
-				// falls between 0 and m.
-				int bin = (int)((vals[i] - min) / binwidth);
+				// falls between 0 and m - 1 once a value equal to max is kept in the last bin.
+				int bin = Math.Min((int)((vals[i] - min) / binwidth), m - 1);
 				freq[bin]++;
 				if (mx < freq[bin]) mx = freq[bin];
 			}

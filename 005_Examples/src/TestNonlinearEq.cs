@@ -72,7 +72,7 @@ namespace Examples {
             T.P("Stop Condition=" + eq.StopCondition);
             // The residual is recomputed at the final X to confirm the reported norm
             // independently.
-            eq.ComputeEquations(X, F);
+            eq.ComputeEquations(F, X);
             T.P("F.Norm=" + ((_Vector) F).Norm2());
             T.P("残差：", F);
 
@@ -84,7 +84,7 @@ namespace Examples {
             X[3] = 1.0;
             VectorDenseDouble x_lb = new VectorDenseDouble(m);
             VectorDenseDouble x_ub = new VectorDenseDouble(m);
-            // The bounds for X1 (89..98) and X3 (0.5..1.1) leave out the true values 99 and 0.6,
+            // The bounds for X1 (89..98) and X2 (61..66) leave out the true values 99 and 60,
             // so the bounded optimum cannot reach a zero residual.
             x_lb[1] = 89.0;
             x_ub[1] = 98.0;
@@ -104,7 +104,7 @@ namespace Examples {
             T.P("Iterations=" + eq.IterationCount);
             T.P("Call count=" + eq.CallCounter);
             T.P("Stop Condition=" + eq.StopCondition);
-            eq.ComputeEquations(X, F); 
+            eq.ComputeEquations(F, X); 
             T.P("F.Norm=" + ((_Vector) F).Norm2());
             T.P("残差：", F);
         }
