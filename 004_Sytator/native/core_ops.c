@@ -181,6 +181,20 @@ EXPORT int vmlAdd(int64_t pa, int64_t pb, int64_t py) {
   return 0;
 }
 
+/* text of a VML status code (two-call: the length, then the text without NUL) */
+EXPORT int SytatorGetVmlErrorString(int e, uint8_t *szVal) {
+  const char *m;
+  switch (e) {
+    case SY_NULL_PTR: m = "無効なオブジェクト"; break;
+    case SY_BAD_INDEX: m = "配列のインデックスが範囲外です"; break;
+    case SY_BAD_SIZE: m = "演算時の配列サイズが矛盾しています"; break;
+    case SY_ZERO_DIVISION: m = "ゼロで割り算を実行しようとしました"; break;
+    case SY_MEMORY_OVER: m = "メモリーが不足しています"; break;
+    default: m = "VML の演算でエラーが発生しました"; break;
+  }
+  return sy_write_text(m, szVal);
+}
+
 /* ---- matrices ---- */
 /* stores v at (i,j) of a result; a position outside t's structure only takes a 0 */
 static int put(SyArray *t, int i, int j, SyComplex v) {
