@@ -10,13 +10,7 @@ namespace Sytator.Tests {
         /// <summary>The "BigDecimal" button: TestBigDecimal.Test() prints Sqrt(3), PI, E, Sin, Cos, Log to 100 digits.</summary>
         [Fact]
         public void BigDecimalExamplePrintsTheDigits() {
-            var sw = new StringWriter();
-            TextWriter old = Console.Out;
-            using (var d = new Dialogs()) {
-                Console.SetOut(sw);
-                try { TestBigDecimal.Test(); } finally { Console.SetOut(old); }
-            }
-            string o = sw.ToString().Replace(" ", "");
+            string o = Dialogs.Run(TestBigDecimal.Test).Replace(" ", "");
             Assert.Contains("Sqrt(3)=0.1732050807568877293527446341505872366942805253810380628055806979451933016908800037081146186757248576E1", o);
             Assert.Contains("LengthRound(10,BigDecimal.ROUND_MODE.HALF_UP)=0.1732050808E1\n", o);
             Assert.Contains("PointRound(10,BigDecimal.ROUND_MODE.FLOOR)=0.17320508075E1\n", o);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -36,6 +37,20 @@ namespace Sytator.Tests {
             string s = "";
             foreach (Control c in f.Controls) if (c is Label) s += c.Text + "\n";
             return s;
+        }
+
+        /// <summary>Runs a job with its dialogs answered and returns what it printed.</summary>
+        public static string Run(Action job) {
+            using (var d = new Dialogs()) return d.Printed(job);
+        }
+
+        /// <summary>Runs a job and returns what it printed to the console.</summary>
+        public string Printed(Action job) {
+            TextWriter old = Console.Out;
+            var sw = new StringWriter();
+            Console.SetOut(sw);
+            try { job(); } finally { Console.SetOut(old); }
+            return sw.ToString().Replace("\r", "");
         }
 
         public void Dispose() {

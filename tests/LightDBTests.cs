@@ -15,13 +15,7 @@ namespace Sytator.Tests {
         [Fact]
         public void ExamplePrintsTheRecordsInKeyOrder() {
             string path = Temp("LightDBTests_example.ldb");
-            var sw = new StringWriter();
-            TextWriter old = Console.Out;
-            using (new Dialogs()) {
-                Console.SetOut(sw);
-                try { LightDBExample.Program.Run(path); } finally { Console.SetOut(old); }
-            }
-            string o = sw.ToString().Replace("\r", "");
+            string o = Dialogs.Run(() => LightDBExample.Program.Run(path));
             const string before = "    1  水素 H\n    2  ヘリウム He\n    6  炭素 C\n    7  窒素 N\n    8  酸素 O\n";
             const string after = "    1  水素 H\n    2  ヘリウム He\n    7  窒素 N (changed)\n    8  酸素 O\n";
             Assert.Contains("Read key 6: 炭素 C\nRecords in key order:\n" + before, o);

@@ -9,15 +9,12 @@ namespace Sytator.Tests {
         /// <summary>The "NonlinearEquations/NativeDll" button: TestNonlinearEq.Test() fits the logistic model with the user DLL and with the delegate.</summary>
         [Fact]
         public void NonlinearExamplePrintsBothFits() {
-            var sw = new StringWriter();
-            TextWriter old = Console.Out;
+            string o;
             using (var d = new Dialogs()) {
-                Console.SetOut(sw);
-                try { new TestNonlinearEq().Test(); } finally { Console.SetOut(old); }
+                o = d.Printed(new TestNonlinearEq().Test);
                 var e = Assert.ThrowsAny<Exception>(() => new NativeDll("NoSuch.Dll", "OnLoad"));
                 Assert.Equal("指定された DLL[NoSuch.Dll] がロードできません。パス等を確かめてください。", e.Message);
             }
-            string o = sw.ToString().Replace("\r", "");
             Assert.Contains("(NativeTest)の直接呼び出し:2222\n", o);
             string[] runs = o.Split(new[] { "delegate によるパラメータ推定" }, StringSplitOptions.None);
             Assert.Equal(2, runs.Length);

@@ -9,20 +9,6 @@ using Xunit;
 namespace Sytator.Tests {
     /// <summary>The Le, Lls, Svd and Egv examples as their buttons run them, and the singular LU case.</summary>
     public class SolverTests {
-        /// <summary>Runs an example as its button does (dialogs closed as a user would) and returns what it printed.</summary>
-        static string Run(Action test) {
-            TextWriter old = Console.Out;
-            var sw = new StringWriter();
-            try {
-                using (new Dialogs()) {
-                    Console.SetOut(sw);
-                    test();
-                }
-            } finally {
-                Console.SetOut(old);
-            }
-            return sw.ToString();
-        }
 
         /// <summary>The numbers printed under each occurrence of a title (T.P blocks end at a blank line).</summary>
         static List<double[]> Blocks(string output, string title) {
@@ -68,7 +54,7 @@ namespace Sytator.Tests {
 
         [Fact]
         public void LeSolvesSparseDenseAndComplexSymmetricSystems() {
-            string o = Run(TestLe.Test);
+            string o = Dialogs.Run(TestLe.Test);
             double[] x = { 1, -1.038, 1, -1.231, 1, -0.269, 1, 0.385 };
             List<double[]> xs = Blocks(o, "X=");
             Assert.Equal(2, xs.Count);
@@ -91,7 +77,7 @@ namespace Sytator.Tests {
 
         [Fact]
         public void LlsSolvesLeastSquaresAndTheConstrainedFit() {
-            string o = Run(TestLls.Test);
+            string o = Dialogs.Run(TestLls.Test);
             Assert.Equal(-1.875, After(o, "b[1]="), 10);
             Assert.Equal(1.0, After(o, "b[2]="), 10);
             Assert.Equal(1.0, After(o, "b[3]="), 10);
@@ -101,7 +87,7 @@ namespace Sytator.Tests {
 
         [Fact]
         public void SvdGivesSingularValuesAndOrthogonalFactors() {
-            string o = Run(TestSvd.Test);
+            string o = Dialogs.Run(TestSvd.Test);
             Near(new double[] { 9, 0, 0, 0, 6, 0, 0, 0, 3 }, Blocks(o, "s")[0], 0.0005);
             Near(Identity(3, 1), Blocks(o, "U*UT")[0], 0.0005);
             Near(Identity(3, 1), Blocks(o, "V*VT")[0], 0.0005);
@@ -118,7 +104,7 @@ namespace Sytator.Tests {
 
         [Fact]
         public void EgvGivesEigenvaluesOfGeneralSymmetricAndGeneralizedHermitian() {
-            string o = Run(TestEgv.Test);
+            string o = Dialogs.Run(TestEgv.Test);
             List<double[]> v = Blocks(o, "eigen_values:");
             Assert.Equal(3, v.Count);
             double[] sym = { 0.710, 0.824, 6.577, 7.525, 7.944 };

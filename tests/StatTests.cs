@@ -15,18 +15,15 @@ namespace Sytator.Tests {
         /// <summary>The "Stat[istics]" button: TestStat Test1 then Test2 run to their ends with no assertion dialog.</summary>
         [Fact]
         public void StatExampleRunsBothTests() {
-            var sw = new StringWriter();
-            TextWriter old = Console.Out;
+            string o;
             using (var d = new Dialogs()) {
-                Console.SetOut(sw);
-                try { var t = new TestStat(); t.Test1(); t.Test2(); } finally { Console.SetOut(old); }
+                o = d.Printed(() => { var t = new TestStat(); t.Test1(); t.Test2(); });
                 Assert.DoesNotContain(d.Seen, s => s.Contains("Assertion failed"));
             }
-            string o = sw.ToString();
             Assert.Contains("TestStat.Test1(): End", o);
             Assert.Contains("TestStat.Test2(): End", o);
-            Assert.Contains("左棄却領域\n   -1.645   -3.290   -4.935   -6.579", o.Replace("\r", ""));
-            Assert.Contains("並べ替え後の列\n       -1       -3       -5       -7        2        4        6        8", o.Replace("\r", ""));
+            Assert.Contains("左棄却領域\n   -1.645   -3.290   -4.935   -6.579", o);
+            Assert.Contains("並べ替え後の列\n       -1       -3       -5       -7        2        4        6        8", o);
             Assert.Equal(20, o.Split(new[] { "元の値=" }, StringSplitOptions.None).Length - 1);
         }
 

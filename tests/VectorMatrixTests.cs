@@ -7,23 +7,10 @@ using Xunit;
 namespace Sytator.Tests {
     /// <summary>The Vector and Matrix examples as their buttons run them, and the storage rules they rest on.</summary>
     public class VectorMatrixTests {
-        static string Run(Action test) {
-            TextWriter old = Console.Out;
-            var sw = new StringWriter();
-            try {
-                using (new Dialogs()) {
-                    Console.SetOut(sw);
-                    test();
-                }
-            } finally {
-                Console.SetOut(old);
-            }
-            return sw.ToString().Replace("\r", "");
-        }
 
         [Fact]
         public void VectorExamplePrintsNormsAndProducts() {
-            string o = Run(TestVector.Test);
+            string o = Dialogs.Run(TestVector.Test);
             Assert.Contains("vdd:\n    1.000    0.000    3.000    0.000    5.000\n", o);
             Assert.Contains("vdd.Norm1=9\n", o);
             Assert.Contains("vdd.Norm2=5.916", o);
@@ -37,7 +24,7 @@ namespace Sytator.Tests {
 
         [Fact]
         public void MatrixExamplePrintsNormsAndEqualities() {
-            string o = Run(TestMatrix.Test);
+            string o = Dialogs.Run(TestMatrix.Test);
             Assert.Contains("msgd.Norm1()=69\n", o);
             Assert.Contains("msgd.NormE()=57.5325994", o);   // 57.533
             Assert.Contains("msgd.NormI()=64\n", o);
