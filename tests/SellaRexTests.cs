@@ -41,10 +41,10 @@ namespace Sytator.Tests {
 
         [Fact]
         public void ShowRunsTheModelAndOpensTheViewerOnItsGraphs() {
-            Processor pr = Decay();
             SellaRexBox box = new SellaRexBox();
             box.FirstPage = OPEN_PAGE.PAGE_GRAPH;
             using (var d = new Dialogs()) {
+                Processor pr = Decay();
                 box.Show(null, pr, 0.0, 1.0, 0.1);
                 Assert.Contains("SellaRex - decay|", d.Seen);
                 Assert.DoesNotContain(d.Seen, s => s.StartsWith("SellaRex メッセージ"));
@@ -61,9 +61,9 @@ namespace Sytator.Tests {
 
         [Fact]
         public void RunSamplesEveryStepAndAppendsALaterRun() {
-            Processor pr = Decay();
             SellaRexBox box = new SellaRexBox();
             using (var d = new Dialogs()) {
+                Processor pr = Decay();
                 box.Run(pr, 0.0, 1.0, 0.1);
                 DataGridView grid = box.Canvas.Data.ResultGrid;
                 Assert.Equal(new[] { "時間", "x", "y" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
@@ -79,30 +79,46 @@ namespace Sytator.Tests {
                 Assert.Equal(22, grid.Rows.Count);
                 Assert.Equal(2.0, double.Parse((string)grid.Rows[21].Cells[0].Value), 12);
                 Assert.Equal(Math.Pow(0.9, 20), double.Parse((string)grid.Rows[21].Cells[1].Value), 12);
-                Assert.Empty(d.Seen.Where(s => s.StartsWith("SellaRex")));
+                Assert.DoesNotContain(d.Seen, s => s.StartsWith("SellaRex"));
             }
         }
 
         [Fact]
         public void LayoutSavedThroughDioLoadsBackToTheSamePicture() {
-            Processor pr = Decay();
-            SellaRexBox box = new SellaRexBox();
-            using (var d = new Dialogs()) box.Run(pr, 0.0, 1.0, 0.1);
-            SolralixCanvas c = box.Canvas;
-            SolralixGraph g = c.Pages[0].Graphs[0];
+            SellaRexBox box = new SellaRexBox(), other = new SellaRexBox();
+            using (var d = new Dialogs()) box.Run(Decay(), 0.0, 1.0, 0.1);
+            SolralixGraph g = box.Canvas.Pages[0].Graphs[0];
             g.Legend.MoveTo(g.Left + 5, g.Top + 5);
             g.AxisY.ValueFormat = "F3";
             string file = Path.GetTempFileName();
             try {
                 SolralixCanvas.ParentForm.SaveLayout(file);
-                byte[] saved = Picture(c);
-                c.ResetPages();
-                Assert.NotEqual(saved, Picture(c));
+                byte[] saved = Picture(box.Canvas);
+                // A second viewer on the same model starts with the default layout.
+                using (var d = new Dialogs()) other.Run(Decay(), 0.0, 1.0, 0.1);
+                Assert.NotEqual(saved, Picture(other.Canvas));
                 SolralixCanvas.ParentForm.LoadLayout(file);
-                Assert.Equal(saved, Picture(c));
+                Assert.Equal(saved, Picture(other.Canvas));
             } finally {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void ARunWithNoPrintedColumnsLeavesNoPagesFromAnyPage() {
+            SellaRexBox box = new SellaRexBox();
+            using (var d = new Dialogs()) {
+                box.Run(Decay(), 0.0, 1.0, 0.1);
+                box.Canvas.CurrentPage = box.Canvas.Pages[1];
+                // Its only output is PRINT_NOT_OUTPUT: the table keeps the time column alone.
+                Processor pr = new Processor("none") { UseMklSolver = false };
+                new Variable(pr, "c", USERFLAG.SET | USERFLAG.PRINT_NOT_OUTPUT, 1.0);
+                Assert.Equal(RESULT.OK, pr.DeterminateOrder());
+                box.Run(pr, 0.0, 1.0, 0.1);
+                Assert.DoesNotContain(d.Seen, s => s.StartsWith("SellaRex"));
+            }
+            Assert.Empty(box.Canvas.Pages);
+            Assert.Null(box.Canvas.CurrentPage);
         }
     }
 }

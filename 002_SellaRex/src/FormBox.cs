@@ -39,7 +39,6 @@ namespace SellaRex {
         }
 
         private void btnOk_Click(object sender, System.EventArgs e) {
-            this.DialogResult = System.Windows.Forms.DialogResult.OK;
             // Hands over the copy's pen and brush objects rather than copying them again.
             m_SolralixBox.Pen = m_Box.Pen;
             m_SolralixBox.Brush = m_Box.Brush;
@@ -53,13 +52,14 @@ namespace SellaRex {
             ((SolralixAxis)m_SolralixBox).ValueFormat = this.txtFormat.Text;
             }
             // Hides rather than closes; the closing handler refuses to close while the form is
-            // visible.
+            // visible, so the result is set once hidden (Mono closes on setting it).
             Hide();
+            this.DialogResult = System.Windows.Forms.DialogResult.OK;
         }
 
         private void btnCancel_Click(object sender, System.EventArgs e) {
-            this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             Hide();
+            this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
         }
 
         private void FormBox_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e) {

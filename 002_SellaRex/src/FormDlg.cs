@@ -29,8 +29,6 @@ namespace SellaRex {
         OPEN_PAGE m_FirstPage = OPEN_PAGE.PAGE_LIST;
         SolralixCanvas m_Canvas = new SolralixCanvas();
         GridViewHandler m_VariableGridHandler = new GridViewHandler();
-        GridViewHandler m_ResultGridHandler = new GridViewHandler();
-        List<TextValueExchanger> m_VariableColumns = new List<TextValueExchanger>();
         bool m_fClearSamplingData = true;
         bool m_fFitted = false;
 
@@ -58,19 +56,18 @@ namespace SellaRex {
         public FormDlg() {
             InitializeComponent();
             gCfg.Path = typeof(Processor).Assembly.Location;
-            m_VariableColumns.Add(Column("変数", GetName));
-            m_VariableColumns.Add(Column("フラグ", GetFlags));
-            m_VariableColumns.Add(Column("値", GetValue));
-            m_VariableColumns.Add(Column("備考", GetNote));
             m_VariableGridHandler.Initialize(gridVariables);
-            m_ResultGridHandler.Initialize(gridResult);
             Claim();
-            // The preview is a sixth of the canvas wide, whatever size the canvas has now: the
-            // canvas keeps that proportion when the window is resized.
+            // The canvas takes its window's first size as the reference for the overview: it is
+            // docked (sized by the tab page) only after that, and the overview is a sixth of it.
             pnlPreviewWindow.Width = pnlCanvas.Width / 6;
             m_Canvas.Initialize(this, pnlCanvas, pnlPreviewWindow, pnlPreviewPage);
+            pnlCanvas.Dock = DockStyle.Fill;
             KeepPreviewRight();
             pnlCanvas.SizeChanged += (s, e) => KeepPreviewRight();
+            // The canvas draws in millimetres, and libgdiplus then misplaces a partial clip (a
+            // region a closed dialog uncovers stays blank): such a paint is redone whole.
+            pnlCanvas.Paint += (s, e) => { if (e.ClipRectangle != pnlCanvas.ClientRectangle) pnlCanvas.Invalidate(); };
         }
 
         #region SellaRexBox と SolralixCanvas から使うメンバ
@@ -128,7 +125,12 @@ namespace SellaRex {
             this.Text = "SellaRex - " + m_Processor.Name;
             // The row filter receives the grid's Tag as its processor.
             gridVariables.Tag = m_Processor;
-            m_VariableGridHandler.Populate(m_Processor.Variables, m_VariableColumns);
+            List<TextValueExchanger> cols = new List<TextValueExchanger>();
+            cols.Add(Column("変数", GetName, 100));
+            cols.Add(Column("フラグ", GetFlags, 240));
+            cols.Add(Column("値", GetValue, 140));
+            cols.Add(Column("備考", GetNote, 140));
+            m_VariableGridHandler.Populate(m_Processor.Variables, cols);
         }
 
         internal bool BeforeComputation(Processor pr, double time, double step) {
@@ -263,6 +265,8 @@ namespace SellaRex {
         private void ShowPageInfo() {
             SolralixPage p = m_Canvas.CurrentPage;
             lblPage.Text = (p == null) ? "0/0" : (p.Index + 1) + "/" + m_Canvas.Pages.Count;
+            numGraphsX.Value = Math.Min(numGraphsX.Maximum, m_Canvas.GraphsX);
+            numGraphsY.Value = Math.Min(numGraphsY.Maximum, m_Canvas.GraphsY);
         }
 
         /// <summary>
@@ -348,11 +352,16 @@ namespace SellaRex {
 
         #region 変数一覧の列
 
-        private static TextValueExchanger Column(string title, ExchangeValue exchange) {
+        private static TextValueExchanger Column(string title, ExchangeValue exchange, int width) {
             TextValueExchanger t = new TextValueExchanger();
             t.Title = title;
             t.Hint = "";
             t.Exchange = exchange;
+            // Populate sizes the columns from their contents, which a hidden grid may measure as
+            // nothing: the minimum width keeps them readable.
+            DataGridViewColumn c = new DataGridViewTextBoxColumn();
+            c.MinimumWidth = width;
+            t.Initializer = c;
             return t;
         }
         private static bool GetName(TextValueExchanger t) {
@@ -465,6 +474,7 @@ namespace SellaRex {
             this.gridResult.AllowUserToAddRows = false;
             this.gridResult.AllowUserToDeleteRows = false;
             this.gridResult.ReadOnly = true;
+            this.gridResult.ClipboardCopyMode = System.Windows.Forms.DataGridViewClipboardCopyMode.EnableAlwaysIncludeHeaderText;
             this.gridResult.Dock = System.Windows.Forms.DockStyle.Fill;
             this.gridResult.Name = "gridResult";
             this.gridResult.TabIndex = 0;
@@ -508,7 +518,6 @@ namespace SellaRex {
             this.pnlCanvas.BackColor = System.Drawing.Color.White;
             this.pnlCanvas.Controls.Add(this.pnlPreviewPage);
             this.pnlCanvas.Controls.Add(this.pnlPreviewWindow);
-            this.pnlCanvas.Dock = System.Windows.Forms.DockStyle.Fill;
             this.pnlCanvas.Name = "pnlCanvas";
             this.pnlCanvas.Size = new System.Drawing.Size(960, 560);
             // 
@@ -542,6 +551,7 @@ namespace SellaRex {
             // 
             // statusStrip
             // 
+            this.statusStrip.AutoSize = false;
             this.statusStrip.Items.Add(this.lblStatus);
             this.statusStrip.Name = "statusStrip";
             // 

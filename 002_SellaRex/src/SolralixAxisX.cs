@@ -202,9 +202,9 @@ namespace SellaRex
                 tickVal = (Min + Max) / 2.0f;
                 tickPos = PositionOnAxis(tickVal);
                 r = Tick.TickRectangle(G, tickVal, tickPos, y);
-                if (Left < r.Left)
+                if (Left > r.Left)
                     Left = r.Left;
-                if (Top < r.Top)
+                if (Top > r.Top)
                     Top = r.Top;
                 if (Width < r.Width)
                     Width = r.Width;

@@ -541,7 +541,7 @@ namespace SellaRex
             if ((pageIndex > 0) && (pageIndex >= this.Pages.Count))
                 pageIndex = this.Pages.Count - 1;
 
-            if (pageIndex != 0)
+            if (pageIndex > 0)
                 this.CurrentPage = this.Pages[pageIndex];
             else
                 p = this.CurrentPage;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using SellaRex;
 using Solralix;
 using SolralixSerializer;
 
@@ -80,6 +81,14 @@ namespace SolralixExample {
             new Variable(bad, "w", USERFLAG.PRINT_EVERY_TIME, 0.0);
             RESULT rb = bad.DeterminateOrder();
             Console.WriteLine("Unpaired model: " + rb + ": " + Processor.ResultString(rb));
+
+            // The model in the SellaRex viewer, opening on its graphs: one per printed variable, all on one page.
+            Processor viewed = SolralixModel.Build(INTEGRATOR.RUNGE_KUTTA, true);
+            viewed.DeterminateOrder();
+            SellaRexBox box = new SellaRexBox();
+            box.FirstPage = OPEN_PAGE.PAGE_GRAPH;
+            box.Canvas.GraphsY = 3;
+            box.Show(null, viewed, 0.0, 1.0, 0.1);
             return 0;
         }
     }
