@@ -96,7 +96,7 @@ namespace SellaRex {
             float mmH = SolralixCanvas.MmFromPixelY(panel1.Height);
             float dx = mmW / 10.0f;
             float dy = mmH / 10.0f;
-            g.PageUnit = GraphicsUnit.Millimeter;
+            SolralixCanvas.SetMillimetreUnit(g);
             RectangleF rect = new RectangleF(dx, dy, dx * 8.0f, dy * 8.0f);
             if (m_Box.Brush.Enabled) {
                 g.FillRectangle(m_Box.Brush.Brush, rect);
@@ -105,7 +105,7 @@ namespace SellaRex {
                 g.DrawRectangle(m_Box.Pen.Pen, rect.Left, rect.Top, rect.Width, rect.Height);
             }
             using (Brush b = new SolidBrush(m_TextColor)) {
-                g.DrawString(txtTexts.Text, m_Font, b, rect);
+                g.DrawString(txtTexts.Text, SolralixFont.ToPage(m_Font), b, rect);
             }
         }
 

@@ -418,7 +418,7 @@ namespace SellaRex {
 			Graphics g = G.Graphics;
 			float w = 0, h = 0;
 			foreach (String s in Texts) {
-				SizeF actual = g.MeasureString(s, m_Font.Font);
+				SizeF actual = g.MeasureString(s, m_Font.PageFont);
 				if (w < actual.Width) {
 					w = actual.Width;
 				}
@@ -452,8 +452,8 @@ namespace SellaRex {
 			float y = Top+1;
 			for (int i=0; i<n; i++) {
 				String txt = Texts[i];
-				g.DrawString(txt, m_Font.Font, m_Font.Brush, x, y);
-				y += g.MeasureString(txt, m_Font.Font).Height;
+				g.DrawString(txt, m_Font.PageFont, m_Font.Brush, x, y);
+				y += g.MeasureString(txt, m_Font.PageFont).Height;
 			}
 		}
 	}
@@ -539,7 +539,7 @@ namespace SellaRex {
 			float labelWidth = 0;
 			float height = 0;
 			for (int i = 0; i < Texts.Count; i++) {
-				actual = g.MeasureString(Texts[i], this.Font.Font);
+				actual = g.MeasureString(Texts[i], this.Font.PageFont);
 				if (labelWidth < actual.Width) {
 					labelWidth = actual.Width;
 				}
@@ -556,7 +556,7 @@ namespace SellaRex {
 			}
 			this.Height = height + 2;
 			String txtSpan = " ～ ";
-			actual = g.MeasureString(txtSpan, this.Font.Font);
+			actual = g.MeasureString(txtSpan, this.Font.PageFont);
 			float spanWidth = actual.Width;
 			height = actual.Height;
 			float valueWidth1 = 0;
@@ -567,11 +567,11 @@ namespace SellaRex {
 				} else {
 					pGraph.Data.GetMinMax(testLabel, i - 1, out v1, out v2);
                 }
-				actual = g.MeasureString(v1.ToString(ValueFormat), Font.Font);
+				actual = g.MeasureString(v1.ToString(ValueFormat), Font.PageFont);
 				if (valueWidth1 < actual.Width) {
 					valueWidth1 = actual.Width;
 				}
-				actual = g.MeasureString(v2.ToString(ValueFormat), Font.Font);
+				actual = g.MeasureString(v2.ToString(ValueFormat), Font.PageFont);
 				if (valueWidth2 < actual.Width) {
 					valueWidth2 = actual.Width;
 				}
@@ -594,11 +594,11 @@ namespace SellaRex {
 			((SolralixBox)this).Draw(G);
 			for (int i = 0; i < Texts.Count; i++) {
 				String txt = Texts[i];
-				actual = g.MeasureString(txt, this.Font.Font);
+				actual = g.MeasureString(txt, this.Font.PageFont);
 				height = 0;
 				if (i == 0) {
 					pGraph.Data.GetMinMax(testLabel, out v1, out v2);
-					g.DrawString(txt, this.Font.Font, this.Font.Brush, left1, top);
+					g.DrawString(txt, this.Font.PageFont, this.Font.Brush, left1, top);
 				} else {
 					pGraph.Data.GetMinMax(testLabel, i - 1, out v1, out v2);
 					SolralixPen pen = pGraph.Data.GetPen(testLabel, i - 1);
@@ -622,11 +622,11 @@ namespace SellaRex {
                     } else {
                         height = 0;
 					}
-					g.DrawString(Texts[i], this.Font.Font, this.Font.Brush, left2, top+height);
+					g.DrawString(Texts[i], this.Font.PageFont, this.Font.Brush, left2, top+height);
 				}
-				g.DrawString(v1.ToString(ValueFormat), this.Font.Font, this.Font.Brush, left3, top+height);
-				g.DrawString(txtSpan, this.Font.Font, this.Font.Brush, left4, top+height);
-				g.DrawString(v2.ToString(ValueFormat), this.Font.Font, this.Font.Brush, left5, top+height);
+				g.DrawString(v1.ToString(ValueFormat), this.Font.PageFont, this.Font.Brush, left3, top+height);
+				g.DrawString(txtSpan, this.Font.PageFont, this.Font.Brush, left4, top+height);
+				g.DrawString(v2.ToString(ValueFormat), this.Font.PageFont, this.Font.Brush, left5, top+height);
 				// The row advance must match the height pass above, or the rows will not fit the
 				// computed Height. A series row advances by symbol.Size+1 when the symbol is at
 				// least as tall as the text.
@@ -790,7 +790,7 @@ namespace SellaRex {
 			float width, height;
 			Graphics g = G.Graphics;
 			String txt = ValueString(v);
-			SizeF actual = g.MeasureString(txt, Font.Font);
+			SizeF actual = g.MeasureString(txt, Font.PageFont);
 			width = actual.Width;
 			height = actual.Height + TickLength + 0.8f;
 			left = x - width / 2;
@@ -806,7 +806,7 @@ namespace SellaRex {
 				g.DrawLine(Pen.Pen, x, y, x, y + TickLength);
 			}
 			if (Font != null && Font.Brush != null && Font.Font != null) {
-				g.DrawString(txt, Font.Font, Font.Brush, x, y + TickLength + 0.8f, LabelFormat);
+				g.DrawString(txt, Font.PageFont, Font.Brush, x, y + TickLength + 0.8f, LabelFormat);
 			}
 		}
 	}
@@ -853,7 +853,7 @@ namespace SellaRex {
 			float width, height;
 			Graphics g = G.Graphics;
 			String txt = ValueString(v);
-			SizeF actual = g.MeasureString(txt, Font.Font);
+			SizeF actual = g.MeasureString(txt, Font.PageFont);
 			width = actual.Width + TickLength + 0.8f;
 			height = actual.Height;
 			left = x - actual.Width - 0.8f;
@@ -870,7 +870,7 @@ namespace SellaRex {
 			if (Font != null && Font.Brush != null && Font.Font != null) {
 				// Far alignment makes x-0.8 the right edge of the label, and Center line alignment
 				// centres it on y.
-				g.DrawString(ValueString(v), Font.Font, Font.Brush, x - 0.8f, y, LabelFormat);
+				g.DrawString(ValueString(v), Font.PageFont, Font.Brush, x - 0.8f, y, LabelFormat);
 			}
 		}
 	}

@@ -923,7 +923,7 @@ namespace SellaRex
                 Graphics g = Graphics.FromImage(bmp);
                 // Drawing in millimetres lets PaintPage use the same page coordinates as on
                 // screen.
-                g.PageUnit = GraphicsUnit.Millimeter;
+                SetMillimetreUnit(g);
                 PaintPage(g, CurrentPage);
                 Clipboard.SetDataObject(bmp, true);
                 g.Dispose();
@@ -972,7 +972,7 @@ namespace SellaRex
                 g.Dispose();
 
                 g = Graphics.FromImage(mf);
-                g.PageUnit = GraphicsUnit.Millimeter;
+                SetMillimetreUnit(g);
                 PaintPage(g, CurrentPage);
             }
             catch (Exception e)
@@ -1004,7 +1004,7 @@ namespace SellaRex
                     return;
                 }
 
-                g.PageUnit = GraphicsUnit.Millimeter;
+                SetMillimetreUnit(g);
                 // Translation is applied before the scale, so WindowOrigin is in unscaled
                 // millimetres.
                 g.TranslateTransform(WindowOrigin.X, WindowOrigin.Y);
@@ -1155,6 +1155,16 @@ namespace SellaRex
         public static float MmToInch(float mm)
         {
             return (mm / 25.4F);
+        }
+
+        // Draws in millimetres as pixels scaled by DPI/25.4 instead of PageUnit = Millimeter:
+        // libgdiplus (Mono) leaves PageUnit out of text positions and MeasureString, so texts
+        // piled up at the top left. Texts use SolralixFont.ToPage fonts; call before other
+        // transforms.
+        public static void SetMillimetreUnit(Graphics g)
+        {
+            g.PageUnit = GraphicsUnit.Pixel;
+            g.ScaleTransform(g.DpiX / 25.4F, g.DpiY / 25.4F);
         }
 
         public static float MmFromPixelX(float px)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using SolralixSerializer;
@@ -127,6 +128,21 @@ namespace SellaRex
                     m_Brush = value;
             }
         }
+
+        // The page is drawn in world units of 1 mm (SolralixCanvas.SetMillimetreUnit), so texts on
+        // it take a world-unit copy of the font sized in millimetres: the same size as before, but
+        // libgdiplus then scales it with the transform like the positions.
+        private static readonly Dictionary<Font, Font> s_PageFonts = new Dictionary<Font, Font>();
+
+        internal static Font ToPage(Font f)
+        {
+            Font w;
+            if (!s_PageFonts.TryGetValue(f, out w))
+                s_PageFonts[f] = w = new Font(f.FontFamily, f.SizeInPoints * 25.4F / 72.0F, f.Style, GraphicsUnit.World, f.GdiCharSet, f.GdiVerticalFont);
+            return w;
+        }
+
+        internal Font PageFont { get { return ToPage(Font); } }
 
         public bool Dialog()
         {

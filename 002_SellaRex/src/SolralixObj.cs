@@ -757,7 +757,7 @@ namespace SellaRex
             if (FormDlg.gTopForm.Licensed) return;
             StringFormat strSolralix = new StringFormat();
             strSolralix.Alignment = StringAlignment.Center;
-            g.DrawString("Solralix 評価版 ( " + SolralixCanvas.ParentForm.gCfg["Versions", "Solralix"] + " )", Control.DefaultFont, Brushes.Black, this.Left + this.Width / 2.0F, this.Top + 2.0F, strSolralix);
+            g.DrawString("Solralix 評価版 ( " + SolralixCanvas.ParentForm.gCfg["Versions", "Solralix"] + " )", SolralixFont.ToPage(Control.DefaultFont), Brushes.Black, this.Left + this.Width / 2.0F, this.Top + 2.0F, strSolralix);
         }
     }
     /// <summary>
