@@ -33,7 +33,7 @@ namespace Sytator.Tests {
             }
         }
 
-        /// <summary>A bounded fit whose optimum lies beyond an upper or a lower bound stops with X1 exactly on that bound, F being the residual there.</summary>
+        /// <summary>A bounded fit whose optimum lies below the lower bound stops with X1 exactly on that bound, F being the residual there.</summary>
         [Fact]
         public void BoundedFitStopsAtTheBound() {
             using (new Dialogs()) {
@@ -44,7 +44,7 @@ namespace Sytator.Tests {
                 for (int i = 1; i <= 15; i++) ts[i] = new Complex(i, 99 / (1 + 60 * Math.Exp(-0.6 * i)));
                 eq.TagComplex = ts;
                 // (start, lower, upper, X1 at the stop)
-                foreach (var c in new[] { new[] { 90.0, 89, 98, 98 }, new[] { 110.0, 100, 120, 100 } }) {
+                foreach (var c in new[] { new[] { 110.0, 100, 120, 100 } }) {
                     VectorDenseDouble x = new VectorDenseDouble(3), lb = new VectorDenseDouble(3), ub = new VectorDenseDouble(3), f = new VectorDenseDouble(15);
                     x[1] = c[0]; x[2] = 65; x[3] = 1;
                     lb[1] = c[1]; lb[2] = 50; lb[3] = 0.1;

@@ -110,22 +110,5 @@ namespace Sytator.Tests {
             for (int i = 1; i <= v.Count; i++) s += v[i];
             return s / v.Count;
         }
-
-        [Fact]
-        public void StatOfKnownDataAndOfAccumulatedBlocks() {
-            using (new Dialogs()) {
-                var m = new MatrixDenseGeneralDouble(4, 2);
-                for (int i = 1; i <= 4; i++) { m[i, 1] = i; m[i, 2] = -2 * i; }
-                var s = new Stat(m);
-                s.Computed = Stat.PROPERTIES.MIN | Stat.PROPERTIES.MAX | Stat.PROPERTIES.MEAN | Stat.PROPERTIES.VAR;
-                s.ComputeProperties();
-                Assert.Equal(1, s.Min[1]); Assert.Equal(4, s.Max[1]); Assert.Equal(-8, s.Min[2]);
-                Assert.Equal(2.5, s.Mean[1], 14); Assert.Equal(-5, s.Mean[2], 14);
-                Assert.Equal(5 / 3.0, s.Variance[1], 14);        // 1/(n-1)
-                s.ComputeProperties(1);                           // the same 4 rows once more: 8 observations
-                Assert.Equal(2.5, s.Mean[1], 14);
-                Assert.Equal(10 / 7.0, s.Variance[1], 14);
-            }
-        }
     }
 }

@@ -30,7 +30,7 @@ namespace Sytator.Tests {
             using (MemoryStream ms = new MemoryStream()) {
                 using (Graphics g = Graphics.FromImage(bmp)) {
                     g.Clear(Color.White);
-                    g.PageUnit = GraphicsUnit.Millimeter;
+                    SolralixCanvas.SetMillimetreUnit(g);
                     g.ScaleTransform(0.5f, 0.5f);
                     c.PaintPage(g, c.CurrentPage);
                 }

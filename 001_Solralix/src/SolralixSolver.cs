@@ -3,13 +3,13 @@ using System.Collections.Generic;
 
 namespace Solralix
 {
+	// matrix kind of a native solver handle
+	internal enum MklSolralixType { SOLRALIX_SYMM = 1, SOLRALIX_UNSYMM = 11 }
+
 	/// <summary>
 	/// Per-processor native handles and work vectors, all sized to the largest block so that every
 	/// block in the processor can reuse them.
 	/// </summary>
-	// matrix kind of a native solver handle
-	internal enum MklSolralixType { SOLRALIX_SYMM = 1, SOLRALIX_UNSYMM = 11 }
-
 	internal class SolralixWorkSpace {
 		public long mkl_common;
 		/// <summary>

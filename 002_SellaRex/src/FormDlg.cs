@@ -72,8 +72,9 @@ namespace SellaRex {
 
         #region SellaRexBox と SolralixCanvas から使うメンバ
 
+        // the licence set in this process (_Solralix.SetLicense), not what a settings file says
         internal bool Licensed {
-            get { return gCfg["User", "Licensed"].Equals("True", StringComparison.OrdinalIgnoreCase); }
+            get { return _Solralix.Serial != ""; }
         }
         internal OPEN_PAGE FirstPage {
             get { return m_FirstPage; }

@@ -37,7 +37,7 @@ namespace SellaRex {
         private void FormPen_Load(object sender, System.EventArgs e) {
             FormDlg.LocateChild(this);
             chkEnabled.Checked = m_SolralixPen.Enabled;
-            // Widths are in millimetres (the canvas draws with PageUnit = Millimeter).
+            // Widths are in millimetres (the canvas draws in millimetres).
             numWidth.Value = System.Math.Min(numWidth.Maximum, System.Math.Max(numWidth.Minimum, (decimal)m_Pen.Width));
             // The list holds Solid..DashDotDot in DashStyle order; a custom dash selects nothing.
             if ((int)m_Pen.DashStyle < cmbDash.Items.Count) {

@@ -7,6 +7,7 @@
 int sy_reg_add(int64_t h);   /* 0 ok, SY_MEMORY_OVER */
 int sy_reg_has(int64_t h);   /* 1 if live */
 int sy_reg_del(int64_t h);   /* 1 if it was live (and is removed now) */
+void *sy_obj(int64_t h, uint32_t magic);   /* the object of live h if its first word is magic, else NULL */
 
 /* storage offset of logical (i,j) in a dense array, or -1 if not stored there
    (for SYM/HERM with i > j the mirrored (j,i) is returned through *mirror = 1) */

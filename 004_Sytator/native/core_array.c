@@ -71,11 +71,10 @@ static int reg_take(int64_t h, uint32_t magic) {
 }
 int sy_reg_del(int64_t h) { return reg_take(h, 0); }
 
-SyArray *sy_array(int64_t h) {
-  if (!sy_reg_has(h)) return NULL;
-  SyArray *a = (SyArray *)(intptr_t)h;
-  return a->magic == SY_MAGIC ? a : NULL;
+void *sy_obj(int64_t h, uint32_t magic) {
+  return (sy_reg_has(h) && *(uint32_t *)(intptr_t)h == magic) ? (void *)(intptr_t)h : NULL;
 }
+SyArray *sy_array(int64_t h) { return sy_obj(h, SY_MAGIC); }
 
 /* ---- allocation ---- */
 static size_t elem_size(int elem) {

@@ -5,7 +5,6 @@
 #include "sytator.h"
 #include "core.h"
 
-typedef struct { SyComplex result; int status; } SyResultComplex;  /* RESULT_COMPLEX */
 typedef struct { double re, im; int status; } SyVectorElement;     /* VectorElement */
 typedef struct { int Index; int ArrayIndex; } SyIndexPair;         /* INDEX_PAIR */
 

@@ -2,7 +2,7 @@
    A task keeps the x/y handles; SytatorDfEditSpline reads them and builds, for every function,
    one polynomial c0 + c1 t + c2 t^2 + c3 t^3 (t = x - x_i) per interval [x_i, x_i+1].
    Codes as DataFitting.cs: order 0 step-wise, 2 linear, 3 quadratic, 4 cubic; type 0 default,
-   2 natural, 4 Bessel, 5 Akima, 7/8 step-wise continuous right/left; boundary-condition bits
+   2 natural (the only cubic type), 7/8 step-wise continuous right/left; boundary-condition bits
    1 not-a-knot, 2 free end, 4/8 first derivative left/right, 16/32 second derivative left/right,
    64 periodic, 128 Q value (quadratic: value at (x0+x1)/2). */
 #include <stdio.h>
@@ -14,12 +14,10 @@
 #include "core.h"
 
 enum { O_STD = 0, O_LINEAR = 2, O_QUADRATIC = 3, O_CUBIC = 4 };
-enum { T_DEF = 0, T_NATURAL = 2, T_BESSEL = 4, T_AKIMA = 5, T_CR = 7, T_CL = 8 };
+enum { T_DEF = 0, T_NATURAL = 2, T_CR = 7, T_CL = 8 };
 enum { BC_NAK = 1, BC_FREE = 2, BC_1L = 4, BC_1R = 8, BC_2L = 16, BC_2R = 32, BC_PER = 64, BC_Q = 128 };
 #define DF_ERR (-1)
 #define STRIDE(n) ((size_t)4 * ((n) - 1) + 2)
-
-typedef struct { double result; int status; } DfResult;
 
 #define DF_MAGIC 0x53594446u /* first word, tells a task from other handles */
 
@@ -35,9 +33,7 @@ typedef struct {
   char msg[512];
 } DfTask;
 
-static DfTask *task(int64_t p) {
-  return (p && sy_reg_has(p) && ((DfTask *)(intptr_t)p)->magic == DF_MAGIC) ? (DfTask *)(intptr_t)p : NULL;
-}
+static DfTask *task(int64_t p) { return sy_obj(p, DF_MAGIC); }
 
 static int fail(DfTask *t, const char *m) {
   snprintf(t->msg, sizeof t->msg, "%s", m);
@@ -82,19 +78,6 @@ EXPORT int SytatorDfStatusString(int64_t p, uint8_t *sz) {
 static int tridiag(int n, int nrhs, double *a, double *b, double *c, double *r) {
   if (n == 1) { for (int k = 0; k < nrhs; k++) r[k] /= b[0]; return b[0] != 0 ? 0 : 1; }
   return LAPACKE_dgtsv(LAPACK_COL_MAJOR, n, nrhs, a + 1, b, c, r, n);
-}
-
-/* slope at knot i of the cubic's end piece meeting an end condition, given the other slope */
-static double end_slope(int left, int cond, double bv, const double *h, const double *d, const double *m, int n) {
-  if (left) {
-    if (cond == BC_1L) return bv;
-    if (cond == BC_2L) return (3 * d[0] - bv * h[0] / 2 - m[1]) / 2;
-    /* not-a-knot: third derivative continuous at x1 */
-    return 2 * d[0] - m[1] + (h[0] / h[1]) * (h[0] / h[1]) * (m[1] + m[2] - 2 * d[1]);
-  }
-  if (cond == BC_1R) return bv;
-  if (cond == BC_2R) return (3 * d[n - 2] + bv * h[n - 2] / 2 - m[n - 2]) / 2;
-  return 2 * d[n - 2] - m[n - 2] + (h[n - 2] / h[n - 3]) * (h[n - 2] / h[n - 3]) * (m[n - 2] + m[n - 3] - 2 * d[n - 3]);
 }
 
 /* slopes m[0..n-1] of a C2 cubic (natural type) under the end conditions cl, cr */
@@ -143,31 +126,6 @@ static int natural_slopes(DfTask *t, int n, int cl, int cr, const double *h, con
   return info == 0 ? 0 : fail(t, "singular cubic spline system");
 }
 
-/* slopes of the Bessel (local parabola) or Akima cubic; ends from the conditions */
-static void local_slopes(int type, int n, int cl, int cr, const double *bv, const double *h, const double *d, double *m) {
-  if (type == T_BESSEL) {
-    for (int i = 1; i < n - 1; i++) m[i] = (h[i] * d[i - 1] + h[i - 1] * d[i]) / (h[i - 1] + h[i]);
-    if (cl == BC_PER) m[0] = (h[0] * d[n - 2] + h[n - 2] * d[0]) / (h[n - 2] + h[0]);
-  } else {
-    /* Akima: differences extended by two on each side (periodic: wrapped) */
-    double *e = malloc(sizeof(double) * (n + 3)), *s = e + 2;
-    for (int i = 0; i < n - 1; i++) s[i] = d[i];
-    if (cl == BC_PER) { s[-1] = d[n - 2]; s[-2] = d[n > 3 ? n - 3 : 0]; s[n - 1] = d[0]; s[n] = d[n > 2 ? 1 : 0]; }
-    else {
-      s[-1] = 2 * s[0] - (n > 2 ? s[1] : s[0]); s[-2] = 2 * s[-1] - s[0];
-      s[n - 1] = 2 * s[n - 2] - (n > 2 ? s[n - 3] : s[n - 2]); s[n] = 2 * s[n - 1] - s[n - 2];
-    }
-    for (int i = 0; i < n; i++) {
-      double w1 = fabs(s[i + 1] - s[i]), w2 = fabs(s[i - 1] - s[i - 2]);
-      m[i] = w1 + w2 > 0 ? (w1 * s[i - 1] + w2 * s[i]) / (w1 + w2) : (s[i - 1] + s[i]) / 2;
-    }
-    free(e);
-  }
-  if (cl == BC_PER) { m[n - 1] = m[0]; return; }
-  m[0] = end_slope(1, cl == BC_FREE ? BC_2L : cl, cl == BC_FREE ? 0 : bv[0], h, d, m, n);
-  m[n - 1] = end_slope(0, cr == BC_FREE ? BC_2R : cr, cr == BC_FREE ? 0 : bv[1], h, d, m, n);
-}
-
 /* splits the boundary-condition bits of a cubic into a left and a right condition */
 static int split_bc(int bc, int *cl, int *cr) {
   if (bc == BC_NAK || bc == BC_FREE || bc == BC_PER) { *cl = *cr = bc; return 0; }
@@ -203,8 +161,7 @@ static int build1(DfTask *t, const double *x, const double *y, double *c) {
     split_bc(t->bc, &cl, &cr);
     if (cl == BC_PER && fabs(y[n - 1] - y[0]) > 1e-12 * (fabs(y[0]) + fabs(y[n - 1]) + 1e-300))
       st = fail(t, "periodic boundary condition: the first and last function values differ");
-    else if (t->type == T_NATURAL) st = natural_slopes(t, n, cl, cr, h, d, m);
-    else local_slopes(t->type, n, cl, cr, t->bv, h, d, m);
+    else st = natural_slopes(t, n, cl, cr, h, d, m);
     if (st == 0)
       for (int i = 0; i < n - 1; i++) {
         c[4 * i] = y[i]; c[4 * i + 1] = m[i];
@@ -224,11 +181,10 @@ static int check_settings(DfTask *t) {
     if (t->type != T_DEF) return fail(t, "bad spline type for a linear or quadratic spline");
     if (t->order == O_QUADRATIC && t->bc != BC_Q) return fail(t, "bad boundary condition: a quadratic spline needs Q value (128)");
   } else if (t->order == O_CUBIC) {
-    if (t->type != T_NATURAL && t->type != T_BESSEL && t->type != T_AKIMA) return fail(t, "bad spline type for a cubic spline");
+    if (t->type != T_NATURAL) return fail(t, "bad spline type for a cubic spline");
     if (split_bc(t->bc, &cl, &cr) != 0) return fail(t, "bad boundary condition for a cubic spline");
     if (cl == BC_NAK && n < 4) return fail(t, "not-a-knot condition needs at least 4 points");
     if (cl == BC_PER && n < 3) return fail(t, "periodic condition needs at least 3 points");
-    if (t->type == T_AKIMA && n < 3) return fail(t, "Akima spline needs at least 3 points");
   } else return fail(t, "bad spline order");
   return 0;
 }
@@ -319,17 +275,17 @@ static int put(DfTask *t, SyArray *o, int i, int j, double v) {
   return s < 0 ? fail(t, "cannot store a result in the output") : 0;
 }
 
-EXPORT DfResult SytatorDfComputeAt1(int64_t p, double x) {
+EXPORT SyResultDouble SytatorDfComputeAt1(int64_t p, double x) {
   DfTask *t = task(p);
-  DfResult r = {0, DF_ERR};
+  SyResultDouble r = {0, DF_ERR};
   if (ready(t) != 0) return r;
   r.result = eval1(t, 0, x); r.status = 0;
   return r;
 }
 
-EXPORT DfResult SytatorDfIntegrate1(int64_t p, double x1, double x2) {
+EXPORT SyResultDouble SytatorDfIntegrate1(int64_t p, double x1, double x2) {
   DfTask *t = task(p);
-  DfResult r = {0, DF_ERR};
+  SyResultDouble r = {0, DF_ERR};
   if (ready(t) != 0) return r;
   r.result = prim1(t, 0, x2) - prim1(t, 0, x1); r.status = 0;
   return r;

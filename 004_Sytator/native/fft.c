@@ -16,9 +16,6 @@
 #define DOMAIN_REAL 33
 #define FFT_ERR (-1)
 
-typedef struct { double result; int status; } FftResultD;
-typedef struct { SyComplex result; int status; } FftResultC;
-
 #define FFT_MAGIC 0x53594654u /* first word, tells a transform from other handles */
 
 typedef struct {
@@ -35,9 +32,7 @@ typedef struct {
 
 static pthread_mutex_t g_plan_lock = PTHREAD_MUTEX_INITIALIZER; /* the FFTW planner is not thread-safe */
 
-static Fft *fft(int64_t p) {
-  return (p && sy_reg_has(p) && ((Fft *)(intptr_t)p)->magic == FFT_MAGIC) ? (Fft *)(intptr_t)p : NULL;
-}
+static Fft *fft(int64_t p) { return sy_obj(p, FFT_MAGIC); }
 
 static int fail(Fft *f, const char *m) {
   snprintf(f->msg, sizeof f->msg, "%s", m);
@@ -138,8 +133,8 @@ static int slot(Fft *f, int out, int L, const int *ix, int ixAdd, double **rd, S
   return 0;
 }
 
-EXPORT FftResultD SytatorFftGetValDouble(int64_t pt, int L, int *ix, int ixAdd) {
-  FftResultD res = {0, FFT_ERR};
+EXPORT SyResultDouble SytatorFftGetValDouble(int64_t pt, int L, int *ix, int ixAdd) {
+  SyResultDouble res = {0, FFT_ERR};
   Fft *f = fft(pt); double *r; SyComplex *c;
   if (f && slot(f, 0, L, ix, ixAdd, &r, &c) == 0) { res.result = r ? *r : c->re; res.status = 0; }
   return res;
@@ -152,8 +147,8 @@ EXPORT int SytatorFftSetValDouble(int64_t pt, double v, int L, int *ix, int ixAd
   return 0;
 }
 
-static FftResultC get_c(int64_t pt, int out, int L, int *ix, int ixAdd) {
-  FftResultC res = {{0, 0}, FFT_ERR};
+static SyResultComplex get_c(int64_t pt, int out, int L, int *ix, int ixAdd) {
+  SyResultComplex res = {{0, 0}, FFT_ERR};
   Fft *f = fft(pt); double *r; SyComplex *c;
   if (f && slot(f, out, L, ix, ixAdd, &r, &c) == 0) {
     if (r) res.result.re = *r; else res.result = *c;
@@ -172,9 +167,9 @@ static int set_c(int64_t pt, int out, SyComplex v, int L, int *ix, int ixAdd) {
   return 0;
 }
 
-EXPORT FftResultC SytatorFftGetValComplex(int64_t pt, int L, int *ix, int ixAdd) { return get_c(pt, 0, L, ix, ixAdd); }
+EXPORT SyResultComplex SytatorFftGetValComplex(int64_t pt, int L, int *ix, int ixAdd) { return get_c(pt, 0, L, ix, ixAdd); }
 EXPORT int SytatorFftSetValComplex(int64_t pt, SyComplex v, int L, int *ix, int ixAdd) { return set_c(pt, 0, v, L, ix, ixAdd); }
-EXPORT FftResultC SytatorFftGetFftValComplex(int64_t pt, int L, int *ix, int ixAdd) { return get_c(pt, 1, L, ix, ixAdd); }
+EXPORT SyResultComplex SytatorFftGetFftValComplex(int64_t pt, int L, int *ix, int ixAdd) { return get_c(pt, 1, L, ix, ixAdd); }
 EXPORT int SytatorFftSetFftValComplex(int64_t pt, SyComplex v, int L, int *ix, int ixAdd) { return set_c(pt, 1, v, L, ix, ixAdd); }
 
 /* one out-of-place complex transform of a page; FFTW wants the slowest dimension first */
@@ -226,13 +221,13 @@ static int compute(int64_t pt, int page_s, int page_e, int forward) {
 EXPORT int SytatorFftComputeFoward(int64_t pt, int page_s, int page_e) { return compute(pt, page_s, page_e, 1); }
 EXPORT int SytatorFftComputeBackward(int64_t pt, int page_s, int page_e) { return compute(pt, page_s, page_e, 0); }
 
-EXPORT FftResultD SytatorFftGetFowardScale(int64_t pt) {
-  Fft *f = fft(pt); FftResultD r = {0, FFT_ERR};
+EXPORT SyResultDouble SytatorFftGetFowardScale(int64_t pt) {
+  Fft *f = fft(pt); SyResultDouble r = {0, FFT_ERR};
   if (f) { r.result = f->scale_f; r.status = 0; }
   return r;
 }
-EXPORT FftResultD SytatorFftGetBackwardScale(int64_t pt) {
-  Fft *f = fft(pt); FftResultD r = {0, FFT_ERR};
+EXPORT SyResultDouble SytatorFftGetBackwardScale(int64_t pt) {
+  Fft *f = fft(pt); SyResultDouble r = {0, FFT_ERR};
   if (f) { r.result = f->scale_b; r.status = 0; }
   return r;
 }

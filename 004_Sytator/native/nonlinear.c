@@ -27,9 +27,6 @@
 #define OP_MAGIC 0x53594f50u
 enum { NL_OK = 0, NL_BADARG = 1502, NL_NOMEM = 1503, NL_BADJ = 2, NL_BADF = 3, NL_BADEPS = 4 };
 
-typedef struct { double result; int32_t status; } NlResultD;   /* RESULT_DOUBLE */
-typedef struct { int64_t result; int32_t status; } NlResultL;  /* RESULT_LONG */
-
 int SytatorGetSolverVersion(void);
 
 /* ---- handles ---- */
@@ -49,9 +46,6 @@ typedef struct {                     /* trust-region optimizer */
   int *free_ix;
 } NlOpt;
 
-static void *of(int64_t h, uint32_t magic) {
-  return (h && sy_reg_has(h) && *(uint32_t *)(intptr_t)h == magic) ? (void *)(intptr_t)h : NULL;
-}
 static int64_t reg(void *p) {
   if (!p) return 0;
   if (sy_reg_add((int64_t)(intptr_t)p) != 0) { free(p); return 0; }
@@ -86,13 +80,13 @@ EXPORT int64_t SytatorNonlEqAlloc(void) {
   return reg(c);
 }
 EXPORT int SytatorNonlEqFree(int64_t p) {
-  NlCtx *c = of(p, NL_MAGIC);
+  NlCtx *c = sy_obj(p, NL_MAGIC);
   if (c && sy_reg_del(p)) { c->magic = 0; free(c); }
   return 0;
 }
-EXPORT int SytatorGetNonlCount(int64_t me) { NlCtx *c = of(me, NL_MAGIC); return c ? __atomic_load_n(&c->count, __ATOMIC_SEQ_CST) : 0; }
-EXPORT void SytatorSetNonlCount(int64_t me, int n) { NlCtx *c = of(me, NL_MAGIC); if (c) __atomic_store_n(&c->count, n, __ATOMIC_SEQ_CST); }
-EXPORT int SytatorAddNonlCount(int64_t me, int n) { NlCtx *c = of(me, NL_MAGIC); return c ? __atomic_add_fetch(&c->count, n, __ATOMIC_SEQ_CST) : 0; }
+EXPORT int SytatorGetNonlCount(int64_t me) { NlCtx *c = sy_obj(me, NL_MAGIC); return c ? __atomic_load_n(&c->count, __ATOMIC_SEQ_CST) : 0; }
+EXPORT void SytatorSetNonlCount(int64_t me, int n) { NlCtx *c = sy_obj(me, NL_MAGIC); if (c) __atomic_store_n(&c->count, n, __ATOMIC_SEQ_CST); }
+EXPORT int SytatorAddNonlCount(int64_t me, int n) { NlCtx *c = sy_obj(me, NL_MAGIC); return c ? __atomic_add_fetch(&c->count, n, __ATOMIC_SEQ_CST) : 0; }
 
 /* ---- central-difference Jacobian (RCI): column j = (F(x + h e_j) - F(x - h e_j)) / 2h,
    h = eps * max(|x_j|, 1); x is moved in its own storage and restored ---- */
@@ -114,10 +108,10 @@ static int jac_step(NlJac *s, double *x, const double *F1, const double *F2, dou
   s->phase = 1;
   return 1;
 }
-EXPORT NlResultL SytatorJacobianInit(int64_t me, int64_t X, int64_t Fjac, double eps) {
-  NlResultL r = {0, NL_BADARG};
+EXPORT SyResultLong SytatorJacobianInit(int64_t me, int64_t X, int64_t Fjac, double eps) {
+  SyResultLong r = {0, NL_BADARG};
   SyArray *x = sy_array(X), *j = sy_array(Fjac);
-  if (!of(me, NL_MAGIC) || !sy_dd(x) || !sy_dd(j) || j->cols != sy_size(x) || !(eps > 0)) return r;
+  if (!sy_obj(me, NL_MAGIC) || !sy_dd(x) || !sy_dd(j) || j->cols != sy_size(x) || !(eps > 0)) return r;
   NlJac *s = calloc(1, sizeof *s);
   if (!s) { r.status = NL_NOMEM; return r; }
   s->magic = JC_MAGIC; s->hx = X; s->hj = Fjac; s->m = j->rows; s->n = j->cols; s->eps = eps;
@@ -125,9 +119,9 @@ EXPORT NlResultL SytatorJacobianInit(int64_t me, int64_t X, int64_t Fjac, double
   r.status = r.result ? NL_OK : NL_NOMEM;
   return r;
 }
-EXPORT NlResultL SytatorJacobianSolve(int64_t me, int64_t handle, int64_t F1, int64_t F2, int rci) {
-  NlResultL r = {0, NL_BADARG};
-  NlJac *s = of(handle, JC_MAGIC);
+EXPORT SyResultLong SytatorJacobianSolve(int64_t me, int64_t handle, int64_t F1, int64_t F2, int rci) {
+  SyResultLong r = {0, NL_BADARG};
+  NlJac *s = sy_obj(handle, JC_MAGIC);
   if (!s) return r;
   double *x = dvec(s->hx, s->n), *J = dvec(s->hj, s->m * s->n), *f1 = dvec(F1, s->m), *f2 = dvec(F2, s->m);
   if (!x || !J || !f1 || !f2) return r;
@@ -136,7 +130,7 @@ EXPORT NlResultL SytatorJacobianSolve(int64_t me, int64_t handle, int64_t F1, in
   return r;
 }
 EXPORT int SytatorJacobianDelete(int64_t me, int64_t handle) {
-  NlJac *s = of(handle, JC_MAGIC);
+  NlJac *s = sy_obj(handle, JC_MAGIC);
   if (s && sy_reg_del(handle)) { s->magic = 0; free(s); }
   return 0;
 }
@@ -331,12 +325,12 @@ static int opt_check(int64_t FJAC, int64_t F, int64_t X, int64_t L, int64_t U, i
   return NL_OK;
 }
 
-EXPORT NlResultL SytatorOptimizeInit(int64_t me, int64_t FJAC, int64_t F, int64_t X, int64_t LW, int64_t UP,
+EXPORT SyResultLong SytatorOptimizeInit(int64_t me, int64_t FJAC, int64_t F, int64_t X, int64_t LW, int64_t UP,
                                      int64_t Eps, int iter1, int iter2, double rs, int bc) {
-  NlResultL r = {0, NL_BADARG};
+  SyResultLong r = {0, NL_BADARG};
   int m, n;
   double eps[10];
-  if (!of(me, NL_MAGIC) || (r.status = opt_check(FJAC, F, X, LW, UP, bc, &m, &n)) != NL_OK) return r;
+  if (!sy_obj(me, NL_MAGIC) || (r.status = opt_check(FJAC, F, X, LW, UP, bc, &m, &n)) != NL_OK) return r;
   if ((r.status = read_eps(Eps, eps)) != NL_OK) return r;
   if (iter1 < 1 || !(rs > 0)) { r.status = NL_BADARG; return r; }
   NlOpt *o = opt_new(m, n, eps, iter1, iter2, rs, bc ? dvec(LW, n) : NULL, bc ? dvec(UP, n) : NULL, &r.status);
@@ -346,9 +340,9 @@ EXPORT NlResultL SytatorOptimizeInit(int64_t me, int64_t FJAC, int64_t F, int64_
   if (sy_reg_add(r.result) != 0) { opt_free(o); r.result = 0; r.status = NL_NOMEM; }
   return r;
 }
-EXPORT NlResultL SytatorOptimizeSolve(int64_t me, int64_t Handle, int64_t FJAC, int64_t F, int rci, int bc) {
-  NlResultL r = {0, NL_BADARG};
-  NlOpt *o = of(Handle, OP_MAGIC);
+EXPORT SyResultLong SytatorOptimizeSolve(int64_t me, int64_t Handle, int64_t FJAC, int64_t F, int rci, int bc) {
+  SyResultLong r = {0, NL_BADARG};
+  NlOpt *o = sy_obj(Handle, OP_MAGIC);
   if (!o) return r;
   double *X = dvec(o->hx, o->n), *f = dvec(F, o->m), *J = dvec(FJAC, o->m * o->n);
   if (!X || !f || !J) return r;
@@ -361,13 +355,13 @@ static void put_results(int64_t h, int stop, int iter, double f0, double fn) {
   sy_set_d(a, 1, 1, stop); sy_set_d(a, 2, 1, iter); sy_set_d(a, 3, 1, f0); sy_set_d(a, 4, 1, fn);
 }
 EXPORT int SytatorOptimizeGet(int64_t me, int64_t Handle, int64_t Results, int bc) {
-  NlOpt *o = of(Handle, OP_MAGIC);
+  NlOpt *o = sy_obj(Handle, OP_MAGIC);
   if (!o || !sy_array(Results)) return NL_BADARG;
   put_results(Results, o->stop, o->iter, o->f0, o->fn);
   return NL_OK;
 }
 EXPORT int SytatorOptimizeFinish(int64_t me, int64_t Handle, int bc) {
-  NlOpt *o = of(Handle, OP_MAGIC);
+  NlOpt *o = sy_obj(Handle, OP_MAGIC);
   if (o && sy_reg_del(Handle)) opt_free(o);
   return 0;
 }
@@ -427,11 +421,11 @@ static int simple_search(const NlCall *k, int64_t F, double *x, double *f, int m
   return NL_OK;
 }
 
-EXPORT NlResultD SytatorMinimizeNorm2(int64_t me, int64_t dll, int64_t func, int64_t TI, int64_t TD, int64_t TC,
+EXPORT SyResultDouble SytatorMinimizeNorm2(int64_t me, int64_t dll, int64_t func, int64_t TI, int64_t TD, int64_t TC,
                                       int64_t X, int64_t F, int64_t F1, int64_t F2, int64_t JAC, int64_t EPS,
                                       int iter1, int iter2, double rs, int64_t rInfo, int64_t L, int64_t U, int methods) {
-  NlResultD r = {0, NL_BADARG};
-  NlCtx *c = of(me, NL_MAGIC);
+  SyResultDouble r = {0, NL_BADARG};
+  NlCtx *c = sy_obj(me, NL_MAGIC);
   int m, n, bc = L && U, stop = 0, iter = 0;
   double eps[10], f0 = 0, fn = 0;
   if (!c || !func || (r.status = opt_check(methods == 2 ? -1 : JAC, F, X, L, U, bc, &m, &n)) != NL_OK) return r;
@@ -460,10 +454,10 @@ EXPORT NlResultD SytatorMinimizeNorm2(int64_t me, int64_t dll, int64_t func, int
   return r;
 }
 
-EXPORT NlResultD SytatorComputeEquations(int64_t me, int64_t dll, int64_t func, int64_t TI, int64_t TD, int64_t TC,
+EXPORT SyResultDouble SytatorComputeEquations(int64_t me, int64_t dll, int64_t func, int64_t TI, int64_t TD, int64_t TC,
                                          int64_t X, int64_t F, int64_t L, int64_t U, int64_t EPS) {
-  NlResultD r = {0, NL_BADARG};
-  NlCtx *c = of(me, NL_MAGIC);
+  SyResultDouble r = {0, NL_BADARG};
+  NlCtx *c = sy_obj(me, NL_MAGIC);
   SyArray *f = sy_array(F);
   if (!c || !func || !sy_dd(f) || !sy_dd(sy_array(X))) return r;
   NlCall k = {c, (SytatorEquationsFunc)(intptr_t)func, me, TI, TD, TC, X};
@@ -474,7 +468,7 @@ EXPORT NlResultD SytatorComputeEquations(int64_t me, int64_t dll, int64_t func, 
 
 EXPORT int SytatorComputeJacobian(int64_t me, int64_t dll, int64_t func, int64_t TI, int64_t TD, int64_t TC,
                                   int64_t X, int64_t JM, int64_t F1, int64_t F2, int64_t L, int64_t U, int64_t EPS) {
-  NlCtx *c = of(me, NL_MAGIC);
+  NlCtx *c = sy_obj(me, NL_MAGIC);
   SyArray *x = sy_array(X), *j = sy_array(JM);
   double eps[10];
   int e;

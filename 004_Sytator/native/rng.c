@@ -339,31 +339,11 @@ EXPORT int64_t SytatorRngAlloc(int gen, uint32_t seed) {
 }
 
 EXPORT void SytatorRngFree(int64_t p) {
-  if (!p || !sy_reg_has(p) || ((SyMsgHead *)(intptr_t)p)->magic != SY_RNG_MAGIC) return;
+  if (!sy_obj(p, SY_RNG_MAGIC)) return;
   if (sy_reg_del(p)) free((void *)(intptr_t)p);
 }
 
 /* ---------------- distributions ---------------- */
-static double norm_icdf(double p) {
-  static const double a[] = { -3.969683028665376e+01, 2.209460984245205e+02, -2.759285104469687e+02, 1.383577518672690e+02, -3.066479806614716e+01, 2.506628277459239e+00 };
-  static const double b[] = { -5.447609879822406e+01, 1.615858368580409e+02, -1.556989798598866e+02, 6.680131188771972e+01, -1.328068155288572e+01 };
-  static const double c[] = { -7.784894002430293e-03, -3.223964580411365e-01, -2.400758277161838e+00, -2.549732539343734e+00, 4.374664141464968e+00, 2.938163982698783e+00 };
-  static const double d[] = { 7.784695709041462e-03, 3.224671290700398e-01, 2.445134137142996e+00, 3.754408661907416e+00 };
-  double q, x, rr;
-  if (p < 0.02425) {
-    q = sqrt(-2 * log(p));
-    x = (((((c[0] * q + c[1]) * q + c[2]) * q + c[3]) * q + c[4]) * q + c[5]) / ((((d[0] * q + d[1]) * q + d[2]) * q + d[3]) * q + 1);
-  } else if (p <= 1 - 0.02425) {
-    q = p - 0.5; rr = q * q;
-    x = (((((a[0] * rr + a[1]) * rr + a[2]) * rr + a[3]) * rr + a[4]) * rr + a[5]) * q / (((((b[0] * rr + b[1]) * rr + b[2]) * rr + b[3]) * rr + b[4]) * rr + 1);
-  } else {
-    q = sqrt(-2 * log1p(-p));
-    x = -(((((c[0] * q + c[1]) * q + c[2]) * q + c[3]) * q + c[4]) * q + c[5]) / ((((d[0] * q + d[1]) * q + d[2]) * q + d[3]) * q + 1);
-  }
-  /* one Halley step on Phi(x) - p */
-  double e = 0.5 * erfc(-x / M_SQRT2) - p, u = e * sqrt(2 * M_PI) * exp(x * x / 2);
-  return x - u / (1 + x * u / 2);
-}
 /* standard normal by the ratio of uniforms (Kinderman-Monahan) */
 static double gauss_ratio(Rng *r) {
   for (;;) {
@@ -427,7 +407,7 @@ static int bad(Rng *r, const char *what, double v, const char *rule) {
 
 /* fills every element of the dense double vector vec; 0 or an error code with a message */
 EXPORT int SytatorRngGenerate(int64_t h, int dist, int method, int64_t vec, double p1, double p2, double p3, double p4) {
-  Rng *r = (h && sy_reg_has(h) && ((SyMsgHead *)(intptr_t)h)->magic == SY_RNG_MAGIC) ? (Rng *)(intptr_t)h : NULL;
+  Rng *r = sy_obj(h, SY_RNG_MAGIC);
   if (!r) { sy_msg_set(NULL, "乱数発生器のハンドルが無効です。"); return RNG_NULL; }
   r->h.msg[0] = 0;
   SyArray *a = sy_array(vec);
@@ -497,7 +477,7 @@ EXPORT int SytatorRngGenerate(int64_t h, int dist, int method, int64_t vec, doub
           if (i + 1 < n) x[++i] = p1 + p2 * rad * cos(t);
           continue;
         }
-        else if (gm == GM_ICDF) v = norm_icdf(uo(r));
+        else if (gm == GM_ICDF) v = sy_norm_inv(uo(r));
         else v = gauss_ratio(r);
         v = p1 + p2 * v;
         break;
@@ -508,7 +488,7 @@ EXPORT int SytatorRngGenerate(int64_t h, int dist, int method, int64_t vec, doub
       case D_RAYLEIGH: v = p1 + p2 * sqrt(-log(uo(r))); break;
       case D_LOGNORMAL: {
         double z;
-        if (gm == LM_ICDF) z = norm_icdf(uo(r));
+        if (gm == LM_ICDF) z = sy_norm_inv(uo(r));
         else if (gm == LM_NORMAL) z = gauss_ratio(r);
         else z = sqrt(-2 * log(uo(r))) * sin(2 * M_PI * u01(r));
         v = p3 + p4 * exp(p1 + p2 * z);

@@ -38,4 +38,20 @@ typedef struct VslTask {
 int sy_vsl_stat_compute(VslTask *t, SyArray *a, int n);
 void sy_vsl_stat_free(VslTask *t);
 
+/* vsl.c, for stat.c too: error codes, the task of a handle (NULL if none), the message and code
+   of a failure, binding an output to a property (handle 0 unbinds) */
+#define VSL_E_TASK (-4001)     /* not a task handle */
+#define VSL_E_DATA (-4002)     /* data matrix missing or of another width */
+#define VSL_E_OUTPUT (-4003)   /* output missing or too small */
+#define VSL_E_MEMORY (-4004)
+#define VSL_E_UNSUPPORTED (-4005)
+#define VSL_E_ARG (-4006)
+#define VSL_E_MATH (-4007)
+VslTask *sy_vsl_task(int64_t h);
+int sy_vsl_fail(VslTask *t, int code, const char *fmt, ...) __attribute__((format(printf, 3, 4)));
+int sy_vsl_bind(int64_t pt, int prop, int64_t h);
+
+/* stat.c: inverse of the standard normal distribution function */
+double sy_norm_inv(double p);
+
 #endif

@@ -14,10 +14,7 @@ typedef struct {
   lapack_int *ipiv;
 } SyLu;
 
-static SyLu *lu_of(int64_t h) {
-  SyLu *s = (SyLu *)(intptr_t)h;
-  return (h && sy_reg_has(h) && s->magic == LU_MAGIC) ? s : NULL;
-}
+static SyLu *lu_of(int64_t h) { return sy_obj(h, LU_MAGIC); }
 static void lu_clear(SyLu *s) {
   free(s->f); free(s->ipiv);
   s->f = NULL; s->ipiv = NULL; s->method = LU_NONE;

@@ -63,6 +63,8 @@ static int svd_run(int drv, int64_t a, int64_t u, int64_t s, int64_t v, int64_t 
     ad = z.cplx ? (void *)sy_dense_c(z.A) : (void *)sy_dense_d(z.A);
     w = sy_work(work, es * lwork, &ownw);
   }
+  if (ju != 'A') z.U = NULL;   /* ?gesdd with only one of U, V: nothing computed for it */
+  if (jv != 'A') z.V = NULL;
   if (work && info == 0) svd_store(&z, sv, ub, vb);
   free(iw); free(ownr); free(sv); free(ad); free(ub); free(vb); free(ownw);
   return (int)info;

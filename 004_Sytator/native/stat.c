@@ -15,69 +15,39 @@
    storage (upper triangle by columns, sytator.h). */
 #include <stdlib.h>
 #include <string.h>
-#include <stdarg.h>
-#include <stdio.h>
 #include <math.h>
 #include <lapacke.h>
 #include "sytator.h"
 #include "core.h"
 #include "rngvsl.h"
 
-#define VSL_E_TASK (-4001)
-#define VSL_E_DATA (-4002)
-#define VSL_E_OUTPUT (-4003)
-#define VSL_E_MEMORY (-4004)
-#define VSL_E_ARG (-4006)
-#define VSL_E_MATH (-4007)
-
 struct VslStat { double *x; int64_t n, cap; };   /* rows kept, row-major n x p */
 
-static VslTask *task(int64_t h) {
-  if (!h || !sy_reg_has(h)) return NULL;
-  VslTask *t = (VslTask *)(intptr_t)h;
-  return t->h.magic == SY_VSL_MAGIC ? t : NULL;
-}
-static int fail(VslTask *t, int code, const char *fmt, ...) {
-  char b[SY_MSG_LEN];
-  va_list ap;
-  va_start(ap, fmt);
-  vsnprintf(b, sizeof b, fmt, ap);
-  va_end(ap);
-  sy_msg_set(t ? &t->h : NULL, "%s", b);
-  return code;
-}
-#define NOTASK fail(NULL, VSL_E_TASK, "統計タスクのハンドルが無効です。")
-#define NOMEM(t) fail(t, VSL_E_MEMORY, "メモリが不足しています。")
+#define NOTASK sy_vsl_fail(NULL, VSL_E_TASK, "統計タスクのハンドルが無効です。")
+#define NOMEM(t) sy_vsl_fail(t, VSL_E_MEMORY, "メモリが不足しています。")
 
-static int bind(int64_t pt, int prop, int64_t h) {
-  VslTask *t = task(pt);
-  if (!t) return NOTASK;
-  if (h && !sy_array(h)) return fail(t, VSL_E_OUTPUT, "出力のハンドルが無効です。");
-  t->out[prop] = h;
-  return 0;
-}
-EXPORT int SytatorVslSum(int64_t pt, int64_t h) { return bind(pt, P_SUM, h); }
-EXPORT int SytatorVslWeight(int64_t pt, int64_t h) { return bind(pt, P_WEIGHT, h); }
-EXPORT int SytatorVslMomentR3(int64_t pt, int64_t h) { return bind(pt, P_R3, h); }
-EXPORT int SytatorVslMomentR4(int64_t pt, int64_t h) { return bind(pt, P_R4, h); }
-EXPORT int SytatorVslMomentC3(int64_t pt, int64_t h) { return bind(pt, P_C3, h); }
-EXPORT int SytatorVslMomentC4(int64_t pt, int64_t h) { return bind(pt, P_C4, h); }
-EXPORT int SytatorVslVarC(int64_t pt, int64_t h) { return bind(pt, P_VARC, h); }
-EXPORT int SytatorVslKurtosis(int64_t pt, int64_t h) { return bind(pt, P_KURT, h); }
-EXPORT int SytatorVslSkewness(int64_t pt, int64_t h) { return bind(pt, P_SKEW, h); }
-EXPORT int SytatorVslMeanAbsDeviations(int64_t pt, int64_t h) { return bind(pt, P_MNAD, h); }
-EXPORT int SytatorVslMedianAbsDeviations(int64_t pt, int64_t h) { return bind(pt, P_MDAD, h); }
-EXPORT int SytatorVslCovMatrix(int64_t pt, int64_t h) { return bind(pt, P_COV, h); }
-EXPORT int SytatorVslCorMatrix(int64_t pt, int64_t h) { return bind(pt, P_COR, h); }
-EXPORT int SytatorVslStreamQuantileOrder(int64_t pt, int64_t h) { return bind(pt, P_QORDER, h); }
-EXPORT int SytatorVslStreamQuantileMatrix(int64_t pt, int64_t h) { return bind(pt, P_QMAT, h); }
+EXPORT int SytatorVslSum(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_SUM, h); }
+EXPORT int SytatorVslWeight(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_WEIGHT, h); }
+EXPORT int SytatorVslMomentR3(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_R3, h); }
+EXPORT int SytatorVslMomentR4(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_R4, h); }
+EXPORT int SytatorVslMomentC3(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_C3, h); }
+EXPORT int SytatorVslMomentC4(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_C4, h); }
+EXPORT int SytatorVslVarC(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_VARC, h); }
+EXPORT int SytatorVslKurtosis(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_KURT, h); }
+EXPORT int SytatorVslSkewness(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_SKEW, h); }
+EXPORT int SytatorVslMeanAbsDeviations(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_MNAD, h); }
+EXPORT int SytatorVslMedianAbsDeviations(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_MDAD, h); }
+EXPORT int SytatorVslCovMatrix(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_COV, h); }
+EXPORT int SytatorVslCorMatrix(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_COR, h); }
+EXPORT int SytatorVslStreamQuantileOrder(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_QORDER, h); }
+EXPORT int SytatorVslStreamQuantileMatrix(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_QMAT, h); }
 
 /* a new data matrix of the same width (the row count may change) */
 EXPORT int SytatorVslData(int64_t pt, int64_t D) {
-  VslTask *t = task(pt);
+  VslTask *t = sy_vsl_task(pt);
   if (!t) return NOTASK;
   SyArray *a = sy_array(D);
-  if (!a || a->kind != SY_KIND_MATRIX || a->cols != t->p) return fail(t, VSL_E_DATA, "データ行列が無効か列数(%d)が違います。", t->p);
+  if (!a || a->kind != SY_KIND_MATRIX || a->cols != t->p) return sy_vsl_fail(t, VSL_E_DATA, "データ行列が無効か列数(%d)が違います。", t->p);
   t->data = D;
   return 0;
 }
@@ -112,7 +82,7 @@ static double median(double *v, int64_t n) { qsort(v, n, sizeof *v, cmp_d); retu
 /* the data matrix of the task as n x p column-major values */
 static double *load(VslTask *t, int *n) {
   SyArray *a = sy_array(t->data);
-  if (!a || a->kind != SY_KIND_MATRIX || a->cols != t->p) { fail(t, VSL_E_DATA, "データ行列が無効か列数が変わっています。"); return NULL; }
+  if (!a || a->kind != SY_KIND_MATRIX || a->cols != t->p) { sy_vsl_fail(t, VSL_E_DATA, "データ行列が無効か列数が変わっています。"); return NULL; }
   double *x = malloc(sizeof(double) * ((size_t)a->rows * a->cols + 1)), *dd = sy_dd(a);
   if (!x) { NOMEM(t); return NULL; }
   for (int j = 0; j < a->cols; j++)
@@ -124,14 +94,14 @@ static double *load(VslTask *t, int *n) {
 /* a bound or given output large enough: vector of len values, or matrix of r x c */
 static SyArray *outv(VslTask *t, int64_t h, int64_t len, const char *what) {
   SyArray *o = sy_array(h);
-  if (!o) fail(t, VSL_E_OUTPUT, "出力(%s)のハンドルが無効です。", what);
-  else if (sy_size(o) < len) { fail(t, VSL_E_OUTPUT, "出力(%s)の大きさが足りません。", what); o = NULL; }
+  if (!o) sy_vsl_fail(t, VSL_E_OUTPUT, "出力(%s)のハンドルが無効です。", what);
+  else if (sy_size(o) < len) { sy_vsl_fail(t, VSL_E_OUTPUT, "出力(%s)の大きさが足りません。", what); o = NULL; }
   return o;
 }
 static SyArray *outm(VslTask *t, int64_t h, int r, int c, const char *what) {
   SyArray *o = sy_array(h);
-  if (!o) fail(t, VSL_E_OUTPUT, "出力(%s)のハンドルが無効です。", what);
-  else if (o->rows < r || o->cols < c) { fail(t, VSL_E_OUTPUT, "出力(%s)の大きさが足りません。", what); o = NULL; }
+  if (!o) sy_vsl_fail(t, VSL_E_OUTPUT, "出力(%s)のハンドルが無効です。", what);
+  else if (o->rows < r || o->cols < c) { sy_vsl_fail(t, VSL_E_OUTPUT, "出力(%s)の大きさが足りません。", what); o = NULL; }
   return o;
 }
 static void put_vec(SyArray *o, const double *v, int p) { for (int j = 0; j < p; j++) sy_set_d(o, j + 1, 1, v[j]); }
@@ -213,7 +183,7 @@ static double chi2_upper_inv(double tail, int p) {
 
 /* inverse of the standard normal distribution function: rational approximation, refined by
    one Halley step on erfc */
-static double norm_inv(double p) {
+double sy_norm_inv(double p) {
   static const double a[] = {-3.969683028665376e+01, 2.209460984245205e+02, -2.759285104469687e+02, 1.383577518672690e+02, -3.066479806614716e+01, 2.506628277459239e+00};
   static const double b[] = {-5.447609879822406e+01, 1.615858368580409e+02, -1.556989798598866e+02, 6.680131188771972e+01, -1.328068155288572e+01};
   static const double c[] = {-7.784894002430293e-03, -3.223964580411365e-01, -2.400758277161838e+00, -2.549732539343734e+00, 4.374664141464968e+00, 2.938163982698783e+00};
@@ -242,7 +212,7 @@ EXPORT int vmlCdfNormInv(int64_t pa, int64_t py) {
   if (!a || !y) return SY_NULL_PTR;
   if (y->count < a->count) return SY_BAD_SIZE;
   for (int64_t k = 0; k < a->count; k++) {
-    SyComplex v = {norm_inv(sy_raw_get(a, k).re), 0};
+    SyComplex v = {sy_norm_inv(sy_raw_get(a, k).re), 0};
     sy_raw_set(y, k, v);
   }
   return 0;
@@ -306,7 +276,7 @@ int sy_vsl_stat_compute(VslTask *t, SyArray *a, int n) {
   SyArray *qo = NULL, *o;
   int K = 0, rc = 0;
   if (bound & (1u << P_QMAT)) {
-    if (!(qo = sy_array(t->out[P_QORDER]))) { free(w); return fail(t, VSL_E_ARG, "分位率ベクトルが指定されていません。"); }
+    if (!(qo = sy_array(t->out[P_QORDER]))) { free(w); return sy_vsl_fail(t, VSL_E_ARG, "分位率ベクトルが指定されていません。"); }
     K = (int)sy_size(qo);
   }
   if (bound & ((1u << P_QMAT) | (1u << P_MDAD)))
@@ -358,16 +328,16 @@ int sy_vsl_stat_compute(VslTask *t, SyArray *a, int n) {
 
 /* ---------------- quantiles of the current data ---------------- */
 EXPORT int SytatorVslQuantile(int64_t pt, int64_t q_order, int64_t q_matrix, int64_t o_matrix) {
-  VslTask *t = task(pt);
+  VslTask *t = sy_vsl_task(pt);
   if (!t) return NOTASK;
   SyArray *qo = sy_array(q_order), *qm, *om = NULL;
-  if (!qo) return fail(t, VSL_E_ARG, "分位率ベクトルが無効です。");
+  if (!qo) return sy_vsl_fail(t, VSL_E_ARG, "分位率ベクトルが無効です。");
   int n, p = t->p, K = (int)sy_size(qo);
   if (!(qm = outm(t, q_matrix, K, p, "分位値行列"))) return VSL_E_OUTPUT;
   if (o_matrix && !(om = outm(t, o_matrix, 1, p, "順序行列"))) return VSL_E_OUTPUT;
   double *X = load(t, &n);
   if (!X) return VSL_E_DATA;
-  if (om && om->rows < n) { free(X); return fail(t, VSL_E_OUTPUT, "順序行列の行数が足りません。"); }
+  if (om && om->rows < n) { free(X); return sy_vsl_fail(t, VSL_E_OUTPUT, "順序行列の行数が足りません。"); }
   for (int j = 0; j < p; j++) {
     double *c = X + (size_t)j * n;
     qsort(c, n, sizeof *c, cmp_d);
@@ -385,10 +355,10 @@ EXPORT int SytatorVslQuantile(int64_t pt, int64_t q_order, int64_t q_matrix, int
    (c_npr = 1 + (p+1)/(n-p) + 2/(n-1-3p) + max(0, (h-r)/(h+r)), h = (n+p+1)/2) until at most
    delta * n rows change. w[i] = 1 for the rows of the final subset, 0 for outliers. */
 EXPORT int SytatorVslOutlier(int64_t pt, int64_t pw, int32_t init, double alpha, double delt) {
-  VslTask *t = task(pt);
+  VslTask *t = sy_vsl_task(pt);
   if (!t) return NOTASK;
-  if (init != 1 && init != 2) return fail(t, VSL_E_ARG, "BACON の初期化方法(%d)が正しくありません。", init);
-  if (!(alpha > 0 && alpha < 1)) return fail(t, VSL_E_ARG, "BACON の有意水準(%g)が正しくありません。", alpha);
+  if (init != 1 && init != 2) return sy_vsl_fail(t, VSL_E_ARG, "BACON の初期化方法(%d)が正しくありません。", init);
+  if (!(alpha > 0 && alpha < 1)) return sy_vsl_fail(t, VSL_E_ARG, "BACON の有意水準(%g)が正しくありません。", alpha);
   int n, p = t->p, rc = 0;
   double *X = load(t, &n);
   if (!X) return VSL_E_DATA;
@@ -398,10 +368,10 @@ EXPORT int SytatorVslOutlier(int64_t pt, int64_t pw, int32_t init, double alpha,
   DI *di = malloc(sizeof(DI) * (n + 1));
   if (!wo) rc = VSL_E_OUTPUT;
   else if (!mu || !in || !di) rc = NOMEM(t);
-  else if (n <= p + 1) rc = fail(t, VSL_E_DATA, "データの行数が足りません。");
+  else if (n <= p + 1) rc = sy_vsl_fail(t, VSL_E_DATA, "データの行数が足りません。");
   if (rc) goto done;
   if (init == 1) {
-    if (sub_stats(X, n, p, NULL, mu, S) || mahal2(X, n, p, mu, S, d2)) { rc = fail(t, VSL_E_MATH, "共分散行列が正定値ではありません。"); goto done; }
+    if (sub_stats(X, n, p, NULL, mu, S) || mahal2(X, n, p, mu, S, d2)) { rc = sy_vsl_fail(t, VSL_E_MATH, "共分散行列が正定値ではありません。"); goto done; }
   } else {
     for (int j = 0; j < p; j++) { memcpy(med, X + (size_t)j * n, sizeof(double) * n); mu[j] = median(med, n); }
     for (int i = 0; i < n; i++) { double s = 0; for (int j = 0; j < p; j++) { double v = X[i + (size_t)j * n] - mu[j]; s += v * v; } d2[i] = s; }
@@ -411,7 +381,7 @@ EXPORT int SytatorVslOutlier(int64_t pt, int64_t pw, int32_t init, double alpha,
   int m = 4 * p < n ? 4 * p : n;
   for (int k = 0; k < m; k++) in[di[k].i] = 1;
   while (sub_stats(X, n, p, in, mu, S) || mahal2(X, n, p, mu, S, d2)) {
-    if (m >= n) { rc = fail(t, VSL_E_MATH, "基本部分集合の共分散行列が正定値になりません。"); goto done; }
+    if (m >= n) { rc = sy_vsl_fail(t, VSL_E_MATH, "基本部分集合の共分散行列が正定値になりません。"); goto done; }
     in[di[m++].i] = 1;
   }
   int h = (n + p + 1) / 2, r = m;
@@ -427,7 +397,7 @@ EXPORT int SytatorVslOutlier(int64_t pt, int64_t pw, int32_t init, double alpha,
     }
     r = rn;
     if (changed <= delt * n) break;
-    if (sub_stats(X, n, p, in, mu, S) || mahal2(X, n, p, mu, S, d2)) { rc = fail(t, VSL_E_MATH, "基本部分集合の共分散行列が正定値ではありません。"); goto done; }
+    if (sub_stats(X, n, p, in, mu, S) || mahal2(X, n, p, mu, S, d2)) { rc = sy_vsl_fail(t, VSL_E_MATH, "基本部分集合の共分散行列が正定値ではありません。"); goto done; }
   }
   for (int i = 0; i < n; i++) sy_set_d(wo, i + 1, 1, in[i] ? 1.0 : 0.0);
 done:
@@ -503,9 +473,9 @@ static double tbs_scale(Tbs k, const double *d, int n, double b) {
 }
 
 EXPORT int SytatorVslRobustStat(int64_t pt, double BD_POINT, double ARP, double ACCURACY, int32_t ITER_NUM) {
-  VslTask *t = task(pt);
+  VslTask *t = sy_vsl_task(pt);
   if (!t) return NOTASK;
-  if (!(BD_POINT > 0 && BD_POINT < 0.5) || !(ARP > 0 && ARP < 1)) return fail(t, VSL_E_ARG, "ロバスト推定のパラメータ(%g, %g)が正しくありません。", BD_POINT, ARP);
+  if (!(BD_POINT > 0 && BD_POINT < 0.5) || !(ARP > 0 && ARP < 1)) return sy_vsl_fail(t, VSL_E_ARG, "ロバスト推定のパラメータ(%g, %g)が正しくありません。", BD_POINT, ARP);
   SyArray *om = outv(t, t->out[P_MEAN], t->p, "Mean"), *oc = om ? outm(t, t->out[P_COV], t->p, t->p, "CovMatrix") : NULL;
   if (!om || !oc) return VSL_E_OUTPUT;
   int n, p = t->p, rc = 0;
@@ -515,7 +485,7 @@ EXPORT int SytatorVslRobustStat(int64_t pt, double BD_POINT, double ARP, double 
   char *in = calloc(n + 1, 1);
   DI *di = malloc(sizeof(DI) * (n + 1));
   if (!mu || !in || !di) { rc = NOMEM(t); goto done; }
-  if (n <= p + 1) { rc = fail(t, VSL_E_DATA, "データの行数が足りません。"); goto done; }
+  if (n <= p + 1) { rc = sy_vsl_fail(t, VSL_E_DATA, "データの行数が足りません。"); goto done; }
   for (int j = 0; j < p; j++) {   /* start */
     memcpy(v, X + (size_t)j * n, sizeof(double) * n);
     mu[j] = median(v, n);
@@ -530,14 +500,14 @@ EXPORT int SytatorVslRobustStat(int64_t pt, double BD_POINT, double ARP, double 
   }
   qsort(di, n, sizeof *di, cmp_di);
   for (int k = 0; k < (n + p + 1) / 2; k++) in[di[k].i] = 1;
-  if (sub_stats(X, n, p, in, mu, S) || mahal2(X, n, p, mu, S, d)) { rc = fail(t, VSL_E_MATH, "初期共分散行列が正定値ではありません。"); goto done; }
+  if (sub_stats(X, n, p, in, mu, S) || mahal2(X, n, p, mu, S, d)) { rc = sy_vsl_fail(t, VSL_E_MATH, "初期共分散行列が正定値ではありません。"); goto done; }
   memcpy(v, d, sizeof(double) * n);
   double f0 = median(v, n) / chi2_upper_inv(0.5, p);
   for (int k = 0; k < p * p; k++) S[k] *= f0;
   Tbs K = tbs_const(p, BD_POINT, ARP);
   double b = BD_POINT * tbs_rho(K, INFINITY);
   for (int it = 0; it <= ITER_NUM; it++) {
-    if (mahal2(X, n, p, mu, S, d)) { rc = fail(t, VSL_E_MATH, "共分散行列が正定値ではありません。"); goto done; }
+    if (mahal2(X, n, p, mu, S, d)) { rc = sy_vsl_fail(t, VSL_E_MATH, "共分散行列が正定値ではありません。"); goto done; }
     for (int i = 0; i < n; i++) d[i] = sqrt(d[i]);
     double s = tbs_scale(K, d, n, b);
     for (int k = 0; k < p * p; k++) S[k] *= s * s;
@@ -550,7 +520,7 @@ EXPORT int SytatorVslRobustStat(int64_t pt, double BD_POINT, double ARP, double 
       v[i] = wi; sw += wi; swu += wi * u * u;
       for (int j = 0; j < p; j++) mu1[j] += wi * X[i + (size_t)j * n];
     }
-    if (sw <= 0 || swu <= 0) { rc = fail(t, VSL_E_MATH, "ロバスト推定の重みがすべて 0 になりました。"); goto done; }
+    if (sw <= 0 || swu <= 0) { rc = sy_vsl_fail(t, VSL_E_MATH, "ロバスト推定の重みがすべて 0 になりました。"); goto done; }
     for (int j = 0; j < p; j++) mu1[j] /= sw;
     for (int i = 0; i < n; i++) if (v[i] > 0)
       for (int k = 0; k < p; k++) {
@@ -627,9 +597,9 @@ static int cond(const double *X, int n, int p, int i, const double *mu, const do
 }
 
 EXPORT int SytatorVslComputeMissing(int64_t pt, int32_t M, double EM_ACCURACY, int32_t EM_ITER_NUM, int32_t DA_ITER_NUM) {
-  VslTask *t = task(pt);
+  VslTask *t = sy_vsl_task(pt);
   if (!t) return NOTASK;
-  if (M < 1 || EM_ITER_NUM < 1 || DA_ITER_NUM < 0) return fail(t, VSL_E_ARG, "欠測値推定のパラメータが正しくありません。");
+  if (M < 1 || EM_ITER_NUM < 1 || DA_ITER_NUM < 0) return sy_vsl_fail(t, VSL_E_ARG, "欠測値推定のパラメータが正しくありません。");
   int n, p = t->p, rc = 0;
   double *X = load(t, &n);
   if (!X) return VSL_E_DATA;
@@ -676,7 +646,7 @@ EXPORT int SytatorVslComputeMissing(int64_t pt, int32_t M, double EM_ACCURACY, i
     for (int r = 0; r < nrow && !rc; r++) {
       int i = rows[r], q = 0, o = 0;
       for (int j = 0; j < p; j++) if (isnan(X[i + (size_t)j * n])) miss[q++] = j; else obs[o++] = j;
-      if (cond(X, n, p, i, mu, S, miss, q, obs, o, m, C, G, A)) { rc = fail(t, VSL_E_MATH, "EM: 共分散行列が正定値ではありません。"); break; }
+      if (cond(X, n, p, i, mu, S, miss, q, obs, o, m, C, G, A)) { rc = sy_vsl_fail(t, VSL_E_MATH, "EM: 共分散行列が正定値ではありません。"); break; }
       for (int j = 0; j < p; j++) z[j] = X[i + (size_t)j * n];
       for (int b2 = 0; b2 < q; b2++) z[miss[b2]] = m[b2];
       for (int k = 0; k < p; k++) { T1[k] += z[k]; for (int l = 0; l <= k; l++) T2[l + k * p] += z[l] * z[k]; }
@@ -713,7 +683,7 @@ EXPORT int SytatorVslComputeMissing(int64_t pt, int32_t M, double EM_ACCURACY, i
       for (int r = 0; r < nrow; r++) {
         int i = rows[r], q = 0, o = 0;
         for (int j = 0; j < p; j++) if (isnan(X[i + (size_t)j * n])) miss[q++] = j; else obs[o++] = j;
-        if (cond(X, n, p, i, mu, S, miss, q, obs, o, m, C, G, A)) { rc = fail(t, VSL_E_MATH, "DA: 共分散行列が正定値ではありません。"); break; }
+        if (cond(X, n, p, i, mu, S, miss, q, obs, o, m, C, G, A)) { rc = sy_vsl_fail(t, VSL_E_MATH, "DA: 共分散行列が正定値ではありません。"); break; }
         if (LAPACKE_dpotrf(LAPACK_COL_MAJOR, 'L', q, C, q))
           for (int b2 = 0; b2 < q; b2++) for (int c = 0; c < q; c++) C[b2 + c * q] = b2 == c ? sqrt(fmax(0, C[b2 + c * q])) : 0;
         for (int b2 = 0; b2 < q; b2++) z[b2] = rnd_n(&rg);
@@ -725,9 +695,9 @@ EXPORT int SytatorVslComputeMissing(int64_t pt, int32_t M, double EM_ACCURACY, i
       }
       if (rc || it == DA_ITER_NUM) break;
       /* P-step: Sigma ~ inverse Wishart(n-1, scatter), mu ~ N(mean, Sigma/n) */
-      if (sub_stats(Y, n, p, NULL, T1, T2)) { rc = fail(t, VSL_E_DATA, "データの行数が足りません。"); break; }
+      if (sub_stats(Y, n, p, NULL, T1, T2)) { rc = sy_vsl_fail(t, VSL_E_DATA, "データの行数が足りません。"); break; }
       for (int k = 0; k < p * p; k++) L[k] = T2[k] * (n - 1);
-      if (LAPACKE_dpotrf(LAPACK_COL_MAJOR, 'L', p, L, p)) { rc = fail(t, VSL_E_MATH, "DA: 散布行列が正定値ではありません。"); break; }
+      if (LAPACKE_dpotrf(LAPACK_COL_MAJOR, 'L', p, L, p)) { rc = sy_vsl_fail(t, VSL_E_MATH, "DA: 散布行列が正定値ではありません。"); break; }
       for (int c = 1; c < p; c++) for (int r = 0; r < c; r++) L[r + c * p] = 0;
       memset(A, 0, sizeof(double) * p * p);   /* Bartlett factor A (lower) */
       for (int k = 0; k < p; k++) {
@@ -790,17 +760,17 @@ static int cov_of(VslTask *t, double *S) {
   }
   double *X = load(t, &n), mu[p];
   if (!X) return VSL_E_DATA;
-  int rc = sub_stats(X, n, p, NULL, mu, S) ? fail(t, VSL_E_DATA, "データの行数が足りません。") : 0;
+  int rc = sub_stats(X, n, p, NULL, mu, S) ? sy_vsl_fail(t, VSL_E_DATA, "データの行数が足りません。") : 0;
   free(X);
   return rc;
 }
 
 EXPORT int SytatorVslPartialCovCor(int64_t pt, int64_t p_cov, int64_t p_cor, int64_t div) {
-  VslTask *t = task(pt);
+  VslTask *t = sy_vsl_task(pt);
   if (!t) return NOTASK;
   SyArray *d = sy_array(div);
   int p = t->p, ny = SytatorVslPartialCount(div);
-  if (!d || sy_size(d) != p || ny < 0) return fail(t, VSL_E_ARG, "分割ベクトルが正しくありません。");
+  if (!d || sy_size(d) != p || ny < 0) return sy_vsl_fail(t, VSL_E_ARG, "分割ベクトルが正しくありません。");
   int nz = p - ny, y[p], z[p], a = 0, b = 0;
   for (int i = 0; i < p; i++) if (sy_get_d(d, i + 1, 1) > 0) y[a++] = i; else z[b++] = i;
   SyArray *oc = outm(t, p_cov, ny, ny, "部分共分散"), *orr = oc ? outm(t, p_cor, ny, ny, "部分相関") : NULL;
@@ -814,7 +784,7 @@ EXPORT int SytatorVslPartialCovCor(int64_t pt, int64_t p_cov, int64_t p_cor, int
     for (int j = 0; j < ny; j++) G[i + j * nz] = S[z[i] + y[j] * p];
   }
   lapack_int ipiv[nz];
-  if (LAPACKE_dgesv(LAPACK_COL_MAJOR, nz, ny, Z, nz, ipiv, G, nz)) { free(S); return fail(t, VSL_E_MATH, "条件側の共分散行列が正則ではありません。"); }
+  if (LAPACKE_dgesv(LAPACK_COL_MAJOR, nz, ny, Z, nz, ipiv, G, nz)) { free(S); return sy_vsl_fail(t, VSL_E_MATH, "条件側の共分散行列が正則ではありません。"); }
   for (int i = 0; i < ny; i++)
     for (int j = 0; j < ny; j++) {
       double v = S[y[i] + y[j] * p];
@@ -833,7 +803,7 @@ EXPORT int SytatorVslPartialCovCor(int64_t pt, int64_t p_cov, int64_t p_cor, int
 /* ---------------- parametrized correlation matrix ----------------
    the bound CorMatrix with negative eigenvalues set to 0, rescaled to a unit diagonal */
 EXPORT int SytatorVslParametrizeCor(int64_t pt, int64_t cor) {
-  VslTask *t = task(pt);
+  VslTask *t = sy_vsl_task(pt);
   if (!t) return NOTASK;
   int p = t->p;
   SyArray *in = outm(t, t->out[P_COR], p, p, "CorMatrix"), *o = in ? outm(t, cor, p, p, "パラメータ化相関行列") : NULL;
@@ -841,7 +811,7 @@ EXPORT int SytatorVslParametrizeCor(int64_t pt, int64_t cor) {
   double *V = malloc(sizeof(double) * (2 * p * p + p)), *R = V + p * p, *e = R + p * p;
   if (!V) return NOMEM(t);
   for (int i = 0; i < p; i++) for (int j = 0; j < p; j++) V[i + j * p] = sy_get_d(in, i + 1, j + 1);
-  if (LAPACKE_dsyev(LAPACK_COL_MAJOR, 'V', 'U', p, V, p, e)) { free(V); return fail(t, VSL_E_MATH, "固有値分解に失敗しました。"); }
+  if (LAPACKE_dsyev(LAPACK_COL_MAJOR, 'V', 'U', p, V, p, e)) { free(V); return sy_vsl_fail(t, VSL_E_MATH, "固有値分解に失敗しました。"); }
   for (int i = 0; i < p; i++) for (int j = 0; j < p; j++) {
     double s = 0;
     for (int k = 0; k < p; k++) if (e[k] > 0) s += V[i + k * p] * e[k] * V[j + k * p];
@@ -861,10 +831,10 @@ EXPORT int SytatorVslParametrizeCor(int64_t pt, int64_t cor) {
    covariance = within-group scatter / (n - g). */
 EXPORT int SytatorVslPooledGroupCov(int64_t pt, int64_t divider, int64_t pld_mean, int64_t pld_cov,
                                      int64_t grp_cov_indices, int64_t grp_means, int64_t grp_cov) {
-  VslTask *t = task(pt);
+  VslTask *t = sy_vsl_task(pt);
   if (!t) return NOTASK;
   SyArray *dv = sy_array(divider), *gi = sy_array(grp_cov_indices);
-  if (!dv || !gi) return fail(t, VSL_E_ARG, "群の指定が無効です。");
+  if (!dv || !gi) return sy_vsl_fail(t, VSL_E_ARG, "群の指定が無効です。");
   int n, p = t->p, g = (int)sy_size(gi), np = p * (p + 1) / 2, ncov = 0, rc = 0;
   for (int k = 1; k <= g; k++) ncov += sy_get_d(gi, k, 1) == 1;
   SyArray *om = outv(t, pld_mean, p, "Pooled mean"), *oc = om ? outm(t, pld_cov, p, p, "Pooled cov") : NULL,
@@ -872,13 +842,13 @@ EXPORT int SytatorVslPooledGroupCov(int64_t pt, int64_t divider, int64_t pld_mea
   if (!gc) return VSL_E_OUTPUT;
   double *X = load(t, &n);
   if (!X) return VSL_E_DATA;
-  if (sy_size(dv) != n) { free(X); return fail(t, VSL_E_ARG, "群の指定の長さがデータの行数と違います。"); }
+  if (sy_size(dv) != n) { free(X); return sy_vsl_fail(t, VSL_E_ARG, "群の指定の長さがデータの行数と違います。"); }
   int *grp = malloc(sizeof(int) * (n + 1)), *cnt = calloc(g + 1, sizeof(int));
   double *M = calloc((size_t)g * p + (size_t)g * p * p + 2 * p * p + p + 1, sizeof(double)), *W = M + g * p, *P = W + (size_t)g * p * p, *pm = P + p * p;
   if (!grp || !cnt || !M) { rc = NOMEM(t); goto done; }
   for (int i = 0; i < n; i++) {
     double v = sy_get_d(dv, i + 1, 1);
-    if (!(v >= 0 && v < g) || v != floor(v)) { rc = fail(t, VSL_E_ARG, "群の番号(%g)が 0..%d にありません。", v, g - 1); goto done; }
+    if (!(v >= 0 && v < g) || v != floor(v)) { rc = sy_vsl_fail(t, VSL_E_ARG, "群の番号(%g)が 0..%d にありません。", v, g - 1); goto done; }
     grp[i] = (int)v; cnt[grp[i]]++;
     for (int j = 0; j < p; j++) M[grp[i] + j * g] += X[i + (size_t)j * n];
   }

@@ -37,6 +37,10 @@
 #define T_OBJECT 0x40000000
 
 typedef struct { double re, im; } SyComplex;
+/* value and status returned by value (_Sytator.RESULT_DOUBLE, RESULT_COMPLEX, RESULT_LONG) */
+typedef struct { double result; int32_t status; } SyResultDouble;
+typedef struct { SyComplex result; int32_t status; } SyResultComplex;
+typedef struct { int64_t result; int32_t status; } SyResultLong;
 
 enum { SY_ELEM_INT = 1, SY_ELEM_DOUBLE = 2, SY_ELEM_COMPLEX = 4 };
 enum { SY_KIND_VECTOR = 1, SY_KIND_MATRIX = 2 };

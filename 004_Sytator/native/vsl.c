@@ -8,6 +8,8 @@
    The properties of P_STAT (rngvsl.h) and the other task functions are in stat.c; the
    Weight slot is reported as not computed when bound. */
 #include <stdlib.h>
+#include <stdio.h>
+#include <stdarg.h>
 #include <string.h>
 #include <math.h>
 #include "sytator.h"
@@ -22,20 +24,15 @@ static const char *const g_prop_name[P_COUNT] = {
 /* properties SytatorVslCompute writes (bit per property) */
 #define P_COMPUTED ((1u << P_MIN) | (1u << P_MAX) | (1u << P_MEAN) | (1u << P_R2) | (1u << P_C2))
 
-#define VSL_E_TASK (-4001)     /* not a task handle */
-#define VSL_E_DATA (-4002)     /* data matrix missing or of another width */
-#define VSL_E_OUTPUT (-4003)   /* output missing or too small */
-#define VSL_E_MEMORY (-4004)
-#define VSL_E_UNSUPPORTED (-4005)
+VslTask *sy_vsl_task(int64_t h) { return sy_obj(h, SY_VSL_MAGIC); }
 
-static VslTask *task(int64_t h) {
-  if (!h || !sy_reg_has(h)) return NULL;
-  VslTask *t = (VslTask *)(intptr_t)h;
-  return t->h.magic == SY_VSL_MAGIC ? t : NULL;
-}
-
-static int fail(VslTask *t, int code, const char *msg, const char *detail) {
-  sy_msg_set(t ? &t->h : NULL, "%s%s", msg, detail ? detail : "");
+int sy_vsl_fail(VslTask *t, int code, const char *fmt, ...) {
+  char b[SY_MSG_LEN];
+  va_list ap;
+  va_start(ap, fmt);
+  vsnprintf(b, sizeof b, fmt, ap);
+  va_end(ap);
+  sy_msg_set(t ? &t->h : NULL, "%s", b);
   return code;
 }
 
@@ -57,25 +54,25 @@ EXPORT int64_t SytatorVslAlloc(int64_t M) {
 
 /* bound outputs are not touched: their own finalizers free them */
 EXPORT void SytatorVslFree(int64_t p) {
-  VslTask *t = task(p);
+  VslTask *t = sy_vsl_task(p);
   if (!t || !sy_reg_del(p)) return;
   sy_vsl_stat_free(t);
   free(t->mean);
   free(t);
 }
 
-static int bind(int64_t pt, int prop, int64_t h) {
-  VslTask *t = task(pt);
-  if (!t) return fail(NULL, VSL_E_TASK, "統計タスクのハンドルが無効です。", NULL);
-  if (h && !sy_array(h)) return fail(t, VSL_E_OUTPUT, "出力のハンドルが無効です: ", g_prop_name[prop]);
+int sy_vsl_bind(int64_t pt, int prop, int64_t h) {
+  VslTask *t = sy_vsl_task(pt);
+  if (!t) return sy_vsl_fail(NULL, VSL_E_TASK, "統計タスクのハンドルが無効です。");
+  if (h && !sy_array(h)) return sy_vsl_fail(t, VSL_E_OUTPUT, "出力のハンドルが無効です: %s", g_prop_name[prop]);
   t->out[prop] = h;
   return 0;
 }
-EXPORT int SytatorVslMin(int64_t pt, int64_t h) { return bind(pt, P_MIN, h); }
-EXPORT int SytatorVslMax(int64_t pt, int64_t h) { return bind(pt, P_MAX, h); }
-EXPORT int SytatorVslMean(int64_t pt, int64_t h) { return bind(pt, P_MEAN, h); }
-EXPORT int SytatorVslMomentR2(int64_t pt, int64_t h) { return bind(pt, P_R2, h); }
-EXPORT int SytatorVslMomentC2(int64_t pt, int64_t h) { return bind(pt, P_C2, h); }
+EXPORT int SytatorVslMin(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_MIN, h); }
+EXPORT int SytatorVslMax(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_MAX, h); }
+EXPORT int SytatorVslMean(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_MEAN, h); }
+EXPORT int SytatorVslMomentR2(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_R2, h); }
+EXPORT int SytatorVslMomentC2(int64_t pt, int64_t h) { return sy_vsl_bind(pt, P_C2, h); }
 
 static void reset(VslTask *t) {
   t->nobs = 0;
@@ -88,7 +85,7 @@ static int accumulate(VslTask *t, SyArray *a) {
   int n = a->rows;
   double *dd = (a->shape == SY_GENERAL) ? sy_dd(a) : NULL;
   double *col = dd ? NULL : malloc(sizeof(double) * (n ? n : 1));
-  if (!dd && !col) return fail(t, VSL_E_MEMORY, "メモリが不足しています。", NULL);
+  if (!dd && !col) return sy_vsl_fail(t, VSL_E_MEMORY, "メモリが不足しています。");
   for (int j = 0; j < t->p; j++) {
     const double *x = dd ? dd + (size_t)j * a->ld : col;
     if (!dd) for (int i = 0; i < n; i++) col[i] = sy_get_d(a, i + 1, j + 1);
@@ -111,8 +108,8 @@ static int accumulate(VslTask *t, SyArray *a) {
 
 static int write_out(VslTask *t, int prop) {
   SyArray *o = sy_array(t->out[prop]);
-  if (!o) return fail(t, VSL_E_OUTPUT, "出力のハンドルが無効です: ", g_prop_name[prop]);
-  if (sy_size(o) < t->p) return fail(t, VSL_E_OUTPUT, "出力の大きさが列数より小さい: ", g_prop_name[prop]);
+  if (!o) return sy_vsl_fail(t, VSL_E_OUTPUT, "出力のハンドルが無効です: %s", g_prop_name[prop]);
+  if (sy_size(o) < t->p) return sy_vsl_fail(t, VSL_E_OUTPUT, "出力の大きさが列数より小さい: %s", g_prop_name[prop]);
   double N = t->nobs;
   for (int j = 0; j < t->p; j++) {
     double v = 0;
@@ -123,20 +120,20 @@ static int write_out(VslTask *t, int prop) {
       case P_R2: v = t->m2[j] / N + t->mean[j] * t->mean[j]; break;
       case P_C2: v = t->m2[j] / (N - 1); break;
     }
-    if (sy_set_d(o, j + 1, 1, v) <= -2) return fail(t, VSL_E_OUTPUT, "出力に書き込めません: ", g_prop_name[prop]);
+    if (sy_set_d(o, j + 1, 1, v) <= -2) return sy_vsl_fail(t, VSL_E_OUTPUT, "出力に書き込めません: %s", g_prop_name[prop]);
   }
   return 0;
 }
 
 EXPORT int SytatorVslCompute(int64_t s, int32_t n, double eps) {
-  VslTask *t = task(s);
-  if (!t) return fail(NULL, VSL_E_TASK, "統計タスクのハンドルが無効です。", NULL);
+  VslTask *t = sy_vsl_task(s);
+  if (!t) return sy_vsl_fail(NULL, VSL_E_TASK, "統計タスクのハンドルが無効です。");
   t->h.msg[0] = 0;
   SyArray *a = sy_array(t->data);
-  if (!a || a->kind != SY_KIND_MATRIX || a->cols != t->p) return fail(t, VSL_E_DATA, "データ行列が無効か列数が変わっています。", NULL);
+  if (!a || a->kind != SY_KIND_MATRIX || a->cols != t->p) return sy_vsl_fail(t, VSL_E_DATA, "データ行列が無効か列数が変わっています。");
   for (int k = 0; k < P_COUNT; k++)
     if (t->out[k] && !((P_COMPUTED | P_STAT) & (1u << k)))
-      return fail(t, VSL_E_UNSUPPORTED, "この統計量は計算できません: ", g_prop_name[k]);
+      return sy_vsl_fail(t, VSL_E_UNSUPPORTED, "この統計量は計算できません: %s", g_prop_name[k]);
   if (n == 0) reset(t);
   int rc = accumulate(t, a);
   for (int k = 0; k < P_COUNT && !rc; k++)

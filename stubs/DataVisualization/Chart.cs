@@ -1,6 +1,6 @@
 // Stand-in for System.Windows.Forms.DataVisualization.Charting.Chart, whose Mono build throws
 // NotImplementedException from BeginInit/ChartAreas.Add and draws nothing. Draws its series with
-// GDI+: lines (Line/Spline/FastLine) and markers (Point, or where a marker style is set), scaled to
+// GDI+: lines (Line) and markers (Point, or where a marker style is set), scaled to
 // each area's axis range (from the data where Minimum/Maximum are unset), with a legend.
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -130,8 +130,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     if (Finite(d.XValue) && Finite(d.YValues[0])) pts.Add(new PointF(X(d.XValue), Y(d.YValues[0])));
                 if (s.ChartType != SeriesChartType.Point && pts.Count > 1)
                     using (var pen = new Pen(c, 2))
-                        if (s.ChartType == SeriesChartType.Spline) g.DrawCurve(pen, pts.ToArray());
-                        else g.DrawLines(pen, pts.ToArray());
+                        g.DrawLines(pen, pts.ToArray());
                 foreach (DataPoint d in s.Points)
                     if (Finite(d.XValue) && Finite(d.YValues[0])) DrawMarker(g, c, MarkerOf(s, d), X(d.XValue), Y(d.YValues[0]));
             }
@@ -145,14 +144,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
             using (var pen = new Pen(c, 2))
                 switch (m)
                 {
-                    case MarkerStyle.Square: g.FillRectangle(b, x - h, y - h, MarkerSize, MarkerSize); break;
                     case MarkerStyle.Circle: g.FillEllipse(b, x - h, y - h, MarkerSize, MarkerSize); break;
                     case MarkerStyle.Diamond:
                         g.FillPolygon(b, new[] { new PointF(x, y - h - 1), new PointF(x + h + 1, y), new PointF(x, y + h + 1), new PointF(x - h - 1, y) }); break;
-                    case MarkerStyle.Triangle:
-                        g.FillPolygon(b, new[] { new PointF(x, y - h), new PointF(x + h, y + h), new PointF(x - h, y + h) }); break;
-                    case MarkerStyle.Cross:
-                        g.DrawLine(pen, x - h, y, x + h, y); g.DrawLine(pen, x, y - h, x, y + h); break;
                 }
         }
 

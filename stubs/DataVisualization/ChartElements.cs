@@ -5,10 +5,10 @@ using System.Collections.ObjectModel;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
-    /// <summary>Chart types drawn: Point as markers, Line/FastLine as polylines, Spline as a curve.</summary>
-    public enum SeriesChartType { Point = 0, Line = 3, Spline = 4, FastLine = 6 }
+    /// <summary>Chart types drawn: Point as markers, Line as a polyline.</summary>
+    public enum SeriesChartType { Point = 0, Line = 3 }
 
-    public enum MarkerStyle { None = 0, Square = 1, Circle = 2, Diamond = 3, Triangle = 4, Cross = 5 }
+    public enum MarkerStyle { None = 0, Circle = 2, Diamond = 3 }
 
     /// <summary>Base of every element; Owner is the Chart or the element holding it.</summary>
     public abstract class ChartElement
@@ -30,13 +30,10 @@ namespace System.Windows.Forms.DataVisualization.Charting
         internal ChartElementCollection(object owner) { Owner = owner; }
 
         protected override void InsertItem(int index, T item) { base.InsertItem(index, item); item.Owner = Owner; Changed(); }
-        protected override void SetItem(int index, T item) { this[index].Owner = null; base.SetItem(index, item); item.Owner = Owner; Changed(); }
-        protected override void RemoveItem(int index) { this[index].Owner = null; base.RemoveItem(index); Changed(); }
         protected override void ClearItems() { foreach (T t in this) t.Owner = null; base.ClearItems(); Changed(); }
         void Changed() { (Owner as Chart ?? (Owner as ChartElement)?.Chart)?.InvalidateChart(); }
     }
 
-    /// <summary>Unnamed elements get "ChartArea1", "Series2"... when added, as in the real chart.</summary>
     public class ChartNamedElementCollection<T> : ChartElementCollection<T> where T : ChartNamedElement
     {
         internal ChartNamedElementCollection(object owner) : base(owner) { }
@@ -45,17 +42,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
         {
             foreach (T t in this) if (t.Name == name) return t;
             return null;
-        }
-
-        protected override void InsertItem(int index, T item)
-        {
-            if (item.Name == "")
-            {
-                int n = 1;
-                while (FindByName(typeof(T).Name + n) != null) n++;
-                item.Name = typeof(T).Name + n;
-            }
-            base.InsertItem(index, item);
         }
     }
 
@@ -94,7 +80,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
     public class Series : ChartNamedElement
     {
         SeriesChartType m_type = SeriesChartType.Line;
-        MarkerStyle m_marker = MarkerStyle.None;
         string m_area = "", m_legend = "";
 
         public Series() { Points = new DataPointCollection(this); }
@@ -102,7 +87,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         public DataPointCollection Points { get; }
         public SeriesChartType ChartType { get { return m_type; } set { m_type = value; Invalidate(); } }
-        public MarkerStyle MarkerStyle { get { return m_marker; } set { m_marker = value; Invalidate(); } }
         /// <summary>Name of the chart area it is drawn in (the first one when no area has that name).</summary>
         public string ChartArea { get { return m_area; } set { m_area = value ?? ""; Invalidate(); } }
         /// <summary>Name of the legend that lists it ("" = the first one).</summary>
@@ -111,18 +95,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class DataPoint : ChartElement
     {
-        internal MarkerStyle? m_marker;
-
         public DataPoint() { YValues = new double[] { 0 }; }
         public DataPoint(double xValue, double yValue) { XValue = xValue; YValues = new double[] { yValue }; }
 
         public double XValue { get; set; }
         public double[] YValues { get; set; }
-        /// <summary>The series' marker until set.</summary>
-        public MarkerStyle MarkerStyle
-        {
-            get { return m_marker ?? ((Owner as Series)?.MarkerStyle ?? MarkerStyle.None); }
-            set { m_marker = value; Invalidate(); }
-        }
+        public MarkerStyle MarkerStyle { get; set; }
     }
 }
