@@ -94,7 +94,7 @@ namespace Sytator.Tests {
 
         /// <summary>
         /// MinDouble is the smallest double; CheckInfinity, CheckNumber and IsNumber follow their summaries on
-        /// the infinities and zero; the infinities compare.
+        /// the infinities and zero; an infinity compares with a number, not with another infinity.
         /// </summary>
         [Fact]
         public void MinDoubleSpecialValuesAndInfinities() {
@@ -104,7 +104,11 @@ namespace Sytator.Tests {
                 Assert.Equal(1, BigDecimal.CheckInfinity(inf)); Assert.Equal(-1, BigDecimal.CheckInfinity(ninf));
                 Assert.Equal(0, BigDecimal.CheckInfinity(D("0")));
                 Assert.Equal(0, BigDecimal.CheckNumber(D("-0"))); Assert.False(BigDecimal.IsNumber(D("0")));
-                Assert.True(ninf < inf); Assert.True(inf == D("Infinity")); Assert.Equal(1, BigDecimal.Compare(inf, ninf));
+                BigDecimal five = D("5"), inf2 = D("Infinity");
+                Assert.True(ninf < five); Assert.True(inf > five);
+                BigDecimal.RaiseException = true;
+                try { Assert.Throws<MException>(() => inf == inf2); }   // two infinities do not compare
+                finally { BigDecimal.RaiseException = false; }
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Examples;
 using Xunit;
@@ -65,6 +66,9 @@ namespace Sytator.Tests {
             using (new Dialogs()) {
                 Assert.Equal(1.1671161949, Periodic(new[] { 0, 0.8, 1.5, 3, 3.4, 5 }, new[] { 1, 2.5, 0.5, -1, 0.3, 1 }, 1.0 / 12), 1e-10);
                 Assert.Equal(1.914125, Periodic(new double[] { 0, 1, 3 }, new double[] { 2, -1, 2 }, 0.05), 1e-12);
+                // sin x on [0, 2π]: both ends are near zero and differ by rounding only
+                double[] xk = Enumerable.Range(0, 7).Select(k => k * Math.PI / 3).ToArray();
+                Assert.Equal(0.841566511856, Periodic(xk, xk.Select(Math.Sin).ToArray(), 1), 1e-12);
             }
         }
 

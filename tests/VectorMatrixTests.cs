@@ -51,12 +51,15 @@ namespace Sytator.Tests {
                 Assert.Equal(new[] { 4, 4, 2 }, new[] { s.Count, ip.Index, ip.ArrayIndex });
                 var w = (VectorDenseDouble)v.Clone();
                 var ix = new VectorDenseInt(5);
-                for (int i = 1; i <= 5; i++) ix[i] = i;
                 v.Sort();
                 w.Sort(ix, true);
                 Assert.Equal(new double[] { -1, 0, 2, 3, 4 }, vals(v));
                 Assert.Equal(new double[] { 4, 3, 2, 0, -1 }, vals(w));
                 Assert.Equal(new[] { 4, 5, 1, 3, 2 }, Enumerable.Range(1, 5).Select(i => ix[i]));
+                ix = new VectorDenseInt(3);
+                w.Sort(ix, false, 2, 4);                               // positions count in the whole vector
+                Assert.Equal(new double[] { 4, 0, 2, 3, -1 }, vals(w));
+                Assert.Equal(new[] { 4, 3, 2 }, Enumerable.Range(1, 3).Select(i => ix[i]));
 
                 var c = new VectorDenseComplex(new[] { new Complex(1, 2), new Complex(3, -1) }) / new Complex(1, 1);
                 var d = (VectorDenseComplex)_Array.Sub(null, new Complex(1, 1), c);

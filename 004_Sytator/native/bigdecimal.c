@@ -439,11 +439,12 @@ EXPORT int VpDivd(int64_t pc, int64_t pr, int64_t pa, int64_t pb, int ixRound)
     return finish(c, 0);
 }
 
-/* -1, 0, 1; 999 when NaN is involved */
+/* -1, 0, 1; 999 when NaN is involved or both are infinite */
 EXPORT int VpComp(int64_t pa, int64_t pb)
 {
     Vp *a = VP(pa), *b = VP(pb);
-    if (a->kind == K_NAN || b->kind == K_NAN) return VP_COMP_UNORDERED;
+    if (a->kind == K_NAN || b->kind == K_NAN || (a->kind == K_INF && b->kind == K_INF))
+        return VP_COMP_UNORDERED;
     int ka = a->kind == K_ZERO ? 0 : a->sign * a->kind, kb = b->kind == K_ZERO ? 0 : b->sign * b->kind;
     if (ka != kb || a->kind != K_NUM) return ka < kb ? -1 : ka > kb ? 1 : 0;
     /* both finite, same sign: compare exponents, then aligned mantissas */

@@ -133,7 +133,8 @@ EXPORT int SytatorArraySetElement(int64_t p, int ix, SyComplex c) {
 }
 
 /* heap sort of the real raw elements lb..ub (0-based), increasing (fRev: decreasing);
-   the index vector ix, if given, is permuted alongside from its element 0 */
+   the index vector ix, if given, is first filled from its element 0 with the positions
+   lb + add, lb + 1 + add, ... and then permuted alongside */
 static void sort_swap(SyArray *a, SyArray *x, int64_t lb, int64_t i, int64_t j) {
   SyComplex t = sy_raw_get(a, lb + i);
   sy_raw_set(a, lb + i, sy_raw_get(a, lb + j)); sy_raw_set(a, lb + j, t);
@@ -151,6 +152,7 @@ EXPORT void SytatorHpsort(int64_t p, int64_t ix, int LB, int UB, int fRev, int a
   if (!a || LB < 0 || UB >= a->count) return;
   int64_t n = (int64_t)UB - LB + 1;
   double s = fRev ? -1 : 1;
+  if (x) for (int64_t k = 0; k < n; k++) sy_raw_set(x, k, (SyComplex){(double)(LB + k + add), 0});
   for (int64_t r = n / 2; r-- > 0;) sort_sift(a, x, LB, r, n, s);
   for (int64_t m = n; --m > 0;) { sort_swap(a, x, LB, 0, m); sort_sift(a, x, LB, 0, m, s); }
 }

@@ -159,7 +159,9 @@ static int build1(DfTask *t, const double *x, const double *y, double *c) {
     }
   } else {
     split_bc(t->bc, &cl, &cr);
-    if (cl == BC_PER && fabs(y[n - 1] - y[0]) > sy_eps * (fabs(y[0]) + fabs(y[n - 1]) + 1e-300))
+    double ymax = 1e-300;
+    for (int i = 0; i < n; i++) if (fabs(y[i]) > ymax) ymax = fabs(y[i]);
+    if (cl == BC_PER && fabs(y[n - 1] - y[0]) > sy_eps * ymax)
       st = fail(t, "periodic boundary condition: the first and last function values differ");
     else st = natural_slopes(t, n, cl, cr, h, d, m);
     if (st == 0)

@@ -589,11 +589,11 @@ namespace Sytator
             }
 
             int ans = VpComp(a.m_gmsl, b.m_gmsl);
-            // 999 is the native result for comparisons involving NaN. With RaiseException off,
-            // 999 is returned as is, so == and != see the values as unequal.
+            // 999 is the native result for comparisons involving NaN or infinities. With
+            // RaiseException off, 999 is returned as is, so == and != see the values as unequal.
             if ((ans == 999) && gRaise)
             {
-                MException.Throw("非数(NaN)を数値比較に利用することはできません。");
+                MException.Throw("非数(NaN)や無限同士を数値比較に利用することはできません。");
             }
 
             return ans;
@@ -610,7 +610,7 @@ namespace Sytator
             int ans = VpComp(this.m_gmsl, b.m_gmsl);
             if ((ans == 999) && gRaise)
             {
-                MException.Throw("非数(NaN)を数値比較に利用することはできません。");
+                MException.Throw("非数(NaN)や無限同士を数値比較に利用することはできません。");
             }
 
             return ans;
