@@ -55,7 +55,7 @@ namespace Sytator.Tests {
                 Assert.Equal("ERROR-DataFitting.SetSpline():periodic boundary condition: the first and last function values differ", e.Message);
                 e = Assert.ThrowsAny<Exception>(() => df.ComputeAt(2.5));               // nothing was built
                 Assert.StartsWith("ERROR-DataFitting.ComputeAt():periodic boundary condition", e.Message);
-                // the check compares the end values within _Sytator.EPS (|16 - 1| <= EPS * 17)
+                // the check compares the end values within _Sytator.EPS (|16 - 1| <= EPS * 16, the largest |y|)
                 double eps = _Sytator.EPS;
                 try { _Sytator.EPS = 1; df.SetSpline(c); } finally { _Sytator.EPS = eps; }
             }
