@@ -261,9 +261,9 @@ namespace Solralix {
             StreamWriter sw = null;
             try {
                 sw = new StreamWriter(stPath, false, m_encoding);
-                // Throws when the unnamed group is missing, as after Clear with no later
-                // GetGroup(""); the catch then shows the error.
-                Group g = m_Groups[""];
+                // GetGroup creates the unnamed group when it is missing, as after Clear or on a
+                // first run with no settings file.
+                Group g = GetGroup("");
                 foreach (string st in g.Comments) {
                     sw.WriteLine(st);
                 }
