@@ -120,9 +120,9 @@ namespace Solralix
 				return 0;
 			}
 			double dVelocity;
-			// Without history, or in steady state, the current velocity is assumed constant, so
-			// time = V / velocity.
-			if( m_Count <= 0 || pr.SteadyStateComputation ) {
+			// Without at least two history samples, or in steady state, the current velocity is
+			// assumed constant, so time = V / velocity.
+			if( m_Count <= 1 || pr.SteadyStateComputation ) {
 				dVelocity = RightSideVariables[0].Value;
 				if( Math.Abs( dVelocity ) < 1.0E-15 ) {
 					GException.Throw( RESULT.ERROR_UNABLE_TO_COMPUTE, "速度変数 " + RightSideVariables[0].Name + " の値がゼロなので、経過時間が無限大になります。" );
