@@ -63,7 +63,8 @@ class DVector:GVector<double>
 	{
 		// The clone keeps Count but copies the whole backing array, including entries beyond
 		// Count.
-		DVector nv=new DVector(this.m_count);
+		DVector nv=new DVector(this.m_v.Length);
+		nv.Count=this.m_count;
 		for(int i=0;i<m_v.Length;i++){nv[i]=m_v[i];}
 		return nv;
 	}
