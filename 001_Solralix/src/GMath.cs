@@ -138,7 +138,9 @@ namespace Solralix
 
 			// Make a heap of vector v[0] to v[n].
 			for( iRoot = n / 2 ; iRoot >= 0 ; iRoot -- ) {
-				Heap3( v, iRoot, n , ixFrom);
+				int iNode = iRoot;
+				while( ( iNode = Heap3( v, iNode, n , ixFrom) ) >= 0 )
+					;
 			}
 
 			// Sort.
@@ -513,7 +515,7 @@ namespace Solralix
 					N = 32;
 				}
 				b = N;
-				for( int M = 1; M < N; M ++ ) {
+				for( int M = 1; M <= N; M ++ ) {
 					dpr = b  / (dU + dpr);
 					b -= 1;
 
