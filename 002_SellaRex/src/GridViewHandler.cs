@@ -457,14 +457,14 @@ namespace SellaRex
                 }
                 else if (e.KeyCode == Keys.C)
                 {
-                    Clipboard.SetDataObject(m_grid.GetClipboardContent());
+                    DataObject data = m_grid.GetClipboardContent();
+                    if (data != null) Clipboard.SetDataObject(data);
                 }
             }
             else if (e.KeyData == Keys.Return)
             {
-                // Enter is handled only with a single selection; with none selected,
-                // SelectedCells[0] throws.
-                if (Grid.SelectedCells.Count > 1) return;
+                // Enter is handled only with exactly one selected cell.
+                if (Grid.SelectedCells.Count != 1) return;
 
                 m_curCell = Grid.SelectedCells[0];
                 // Suppressing the grid's own Enter move lets KeyUp move in CellMoveDirection
@@ -848,7 +848,8 @@ namespace SellaRex
             // was clicked.
             DataGridView grid = (DataGridView)m_GridMenuR.Tag;
 
-            Clipboard.SetDataObject(grid.GetClipboardContent());
+            DataObject data = grid.GetClipboardContent();
+            if (data != null) Clipboard.SetDataObject(data);
         }
         public void OnGridMouseRClickd(System.Drawing.Point pt)
         {
