@@ -176,8 +176,8 @@ namespace SellaRex
                 // graph.
                 k = c.HeaderText.Split('\n')[0];
                 if (m_Graphs.TryGetValue(k, out cx)) {
-                    // A column removed from the grid alone is not flagged, since only new or moved
-                    // columns set the flag.
+                    // New or moved columns set the flag here; removed columns are caught after the
+                    // loop by comparing group sizes.
                     if (!cx.Contains(c)) changed = true;
                 }
                 else {
@@ -191,6 +191,9 @@ namespace SellaRex
                     cs.Add(c);
                     _graphs.Add(k, cs);
                 }
+            }
+            foreach(string key in m_Graphs.Keys) {
+                if (!_graphs.TryGetValue(key, out cs) || cs.Count != m_Graphs[key].Count) changed = true;
             }
             if (changed) {
                 m_Graphs = _graphs;
