@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
+using System.Xml;
 using System.Xml.Serialization;
 namespace SolralixSerializer
 {
@@ -507,7 +508,9 @@ namespace SolralixSerializer
 			}
 			else if (ss[0] == "HatchBrush")
 			{
-				ss = st.Split(',');
+				int p = st.IndexOf(',');
+				int q = p < 0 ? -1 : st.IndexOf("],", p);
+				ss = q < 0 ? new string[0] : new string[] { st.Substring(0, p), st.Substring(p + 1, q - p), st.Substring(q + 2) };
 				if (ss.Length != 3) { return null; }
 				HatchStyle s;
 				Color fc, bc;
@@ -548,13 +551,17 @@ namespace SolralixSerializer
 		}
 		//-----------------------------------------------------------------------------
 		// オブジェクトレコードの読み書き
-		// Format:XmlSerializer Key<TAB>Type.ToString
+		// Format:XmlSerializer Key<TAB>Type.AssemblyQualifiedName
 		public static void WriteXmlRecord(TextWriter sw, string key, object obj)
 		{
 			Type t = obj.GetType();
 			XmlSerializer xs = new XmlSerializer(t);
-			sw.WriteLine(key + "\t" + t.ToString());
-			xs.Serialize(sw, obj);
+			sw.WriteLine(key + "\t" + TypeToString(t));
+			StringWriter xw = new StringWriter();
+			XmlWriterSettings xws = new XmlWriterSettings();
+			xws.NewLineHandling = NewLineHandling.None;
+			using (XmlWriter w = XmlWriter.Create(xw, xws)) { xs.Serialize(w, obj); }
+			sw.WriteLine(xw.ToString().Replace("\r", "&#xD;").Replace("\n", "&#xA;"));
 		}
 		public static object ReadXmlRecord(TextReader sr, string key, string st)
 		{
@@ -564,7 +571,7 @@ namespace SolralixSerializer
 			if (sa[0] != key) { DIOException.Throw("ERROR:ReadXmlRecord(" + key + "): キーが一致しません。\n" + LastRecord); }
 			Type t = ParseType(sa[1]);
 			XmlSerializer xs = new XmlSerializer(t);
-			return xs.Deserialize(sr);
+			return xs.Deserialize(new StringReader(ReadLine(sr)));
 		}
 		// Format:Object レコードの読み書き
 		// Format:Vector Key<TAB>Size<TAB>Values(Size)<TAB>;<TAB>Records
@@ -638,7 +645,7 @@ namespace SolralixSerializer
 			if (sa[0] != key) { DIOException.Throw("ERROR:ReadVectorRecord(" + key + "): キーが一致しません。\n" + LastRecord); }
 			int n;
 			if (!int.TryParse(sa[1], out n)) { return arg; }
-			if (n <= 0 || n >= (sa.Length - 3)) { DIOException.Throw("ERROR:ReadVectorRecord(" + key + "): 配列要素数が一致しません。\n" + LastRecord); }
+			if (n < 0 || n >= (sa.Length - 3)) { DIOException.Throw("ERROR:ReadVectorRecord(" + key + "): 配列要素数が一致しません。\n" + LastRecord); }
 			arg = new T[n];
 			for (int i = 0; i < n; i++) { arg[i] = converter(sa[i + 2]); }
 			return arg;
@@ -653,7 +660,7 @@ namespace SolralixSerializer
 			if (!int.TryParse(sa[1], out nx)) { return arg; }
 			if (!int.TryParse(sa[2], out ny)) { return arg; }
 			int n = nx * ny;
-			if (n <= 0 || n >= (sa.Length - 4)) { DIOException.Throw("ERROR:ReadMatrixRecord(" + key + "): 配列要素数が一致しません。\n" + LastRecord); }
+			if (n < 0 || n >= (sa.Length - 4)) { DIOException.Throw("ERROR:ReadMatrixRecord(" + key + "): 配列要素数が一致しません。\n" + LastRecord); }
 			arg = new T[nx, ny];
 			int j = 2;
 			for (int ix = 0; ix < nx; ix++)
@@ -737,7 +744,7 @@ namespace SolralixSerializer
 			string[] sa = st.Split(new char[] { '\t' });
 			if (sa[0] != key) { DIOException.Throw("ERROR:ReadDictionaryRecord(" + key + "): キーが一致しません。\n" + DIO.LastRecord); }
 			if (!int.TryParse(sa[1], out n)) { return null; }
-			if (n <= 0 || n * 2 >= (sa.Length - 3)) { DIOException.Throw("ERROR:ReadListRecord(" + key + "): 要素数が一致しません。\n" + DIO.LastRecord); }
+			if (n < 0 || n * 2 >= (sa.Length - 3)) { DIOException.Throw("ERROR:ReadListRecord(" + key + "): 要素数が一致しません。\n" + DIO.LastRecord); }
 			list = new Dictionary<TKey, TValue>();
 			for (int i = 0; i < n * 2; i += 2) { list.Add(key_converter(sa[i + 2]), value_converter(sa[i + 3])); }
 			return list;
