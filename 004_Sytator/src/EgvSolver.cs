@@ -751,7 +751,7 @@ namespace Sytator
 				VectorDenseDouble rwork = new VectorDenseDouble(null_double + buffer);
 				VectorDenseDouble workd = new VectorDenseDouble(lwork + buffer);
 				//固有値問題を解く
-				egv.m_info = SytatorEgvSolve(A.m_gmsl, ip_B, egv.m_values.m_gmsl, ip_Vecs, egv.m_ifail.m_gmsl, egv.m_min, egv.m_max, egv.m_il, egv.m_iu, egv.m_eps, rwork.m_gmsl, workd.m_gmsl, iwork.m_gmsl, null_H2 == null ? 0: null_H2.m_gmsl);
+				egv.m_info = SytatorEgvSolve(A.m_gmsl, ip_B, egv.m_values.m_gmsl, ip_Vecs, egv.m_ifail.m_gmsl, egv.m_min, egv.m_max, egv.m_il, egv.m_iu, egv.m_eps, workd.m_gmsl, rwork.m_gmsl, iwork.m_gmsl, null_H2 == null ? 0: null_H2.m_gmsl);
 				// The native solver writes the number of eigenvalues found into iwork[2]. This
 				// must be read before iwork is disposed on the next line.
 				egv.m_count = iwork[2];
