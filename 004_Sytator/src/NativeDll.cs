@@ -71,6 +71,7 @@ namespace Sytator
 			// The handle is cleared so a later Dispose or the finalizer does not free the module
 			// twice.
 			m_handle = (IntPtr)0;
+			m_InitFunc = (IntPtr)0;
 		}
 		
 		public string Path
