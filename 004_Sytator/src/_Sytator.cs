@@ -789,7 +789,7 @@ namespace Sytator {
 			return EQ(a, b, EPS);
 		}
 		public static bool EQ(Complex a, double b, double eps) {
-			if (Math.Abs(a.Imaginary) > EPS) {
+			if (Math.Abs(a.Imaginary) > Math.Max(eps, 0)) {
 				return false;
 			}
 			return EQ(a.Real, b, eps);
