@@ -42,7 +42,7 @@ namespace Examples
 
     public void SetDataValue(Complex v, params int[] ix)
     {
-      m_dataVal[ix[0] - (int)_Sytator.IndexBase] = (Double)v.Real;
+      m_dataVal[ix[0] - (int)_Sytator.IndexBase] = v;
     }
 
     public Complex GetDftValue(params int[] ix)
