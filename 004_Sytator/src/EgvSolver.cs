@@ -711,8 +711,8 @@ namespace Sytator
 			if((A.m_type & SYTATOR_TYPE.TYPE_ARRAY_DENSE) == SYTATOR_TYPE.TYPE_ARRAY_DENSE)
 			{
 				int info = 0;
-				int null_int = 0, null_double = 0;
-				_Matrix null_H2 = null;
+				int liwork = 0, lrwork = 0;
+				_Matrix bandQ = null;
 				if(egv.m_vectors == null)
 				{
 					egv.m_ifail = new VectorDenseInt(1);
@@ -726,8 +726,8 @@ namespace Sytator
 					// Only band matrices get an extra n×n dense matrix of the same element type,
 					// passed as the last native argument. Other types pass 0 there. This matrix is
 					// created and disposed inside this method.
-					if(A is MatrixDenseBandDouble) null_H2 = new MatrixDenseGeneralDouble(n, n);
-					if(A is MatrixDenseBandComplex) null_H2 = new MatrixDenseGeneralComplex(n, n);
+					if(A is MatrixDenseBandDouble) bandQ = new MatrixDenseGeneralDouble(n, n);
+					if(A is MatrixDenseBandComplex) bandQ = new MatrixDenseGeneralComplex(n, n);
 				}
 				VectorDenseInt iwork = new VectorDenseInt(10);
 				// Zero handles stand for a missing B (standard problem) and for missing
@@ -739,25 +739,25 @@ namespace Sytator
 				// native side reports the sizes it needs into iwork: iwork[5] holds the integer
 				// work size, iwork[3] the real work size and iwork[4] the main work length. iwork
 				// has 10 slots so that indices up to 5 can be read safely.
-				egv.m_info = SytatorEgvSolve(A.m_gmsl, ip_B, egv.m_values.m_gmsl, ip_Vecs, egv.m_ifail.m_gmsl, egv.m_min, egv.m_max, egv.m_il, egv.m_iu, egv.m_eps, 0, 0, iwork.m_gmsl, null_H2 == null ? 0: null_H2.m_gmsl);
-				null_int = iwork[5];
-				null_double = iwork[3];
+				egv.m_info = SytatorEgvSolve(A.m_gmsl, ip_B, egv.m_values.m_gmsl, ip_Vecs, egv.m_ifail.m_gmsl, egv.m_min, egv.m_max, egv.m_il, egv.m_iu, egv.m_eps, 0, 0, iwork.m_gmsl, bandQ == null ? 0: bandQ.m_gmsl);
+				liwork = iwork[5];
+				lrwork = iwork[3];
 				int lwork = iwork[4];
 				iwork.Dispose();
 				// エラーが発生した場合
-				if(egv.m_info != 0){info = egv.m_info;egv.Dispose();if(null_H2 != null) null_H2.Dispose();MException.Throw("EgvSolver.Solve()がエラーになりました(" + info + ")");}
+				if(egv.m_info != 0){info = egv.m_info;egv.Dispose();if(bandQ != null) bandQ.Dispose();MException.Throw("EgvSolver.Solve()がエラーになりました(" + info + ")");}
 				//ワーク用メモリの予約
-				iwork = new VectorDenseInt(null_int + buffer);
-				VectorDenseDouble rwork = new VectorDenseDouble(null_double + buffer);
+				iwork = new VectorDenseInt(liwork + buffer);
+				VectorDenseDouble rwork = new VectorDenseDouble(lrwork + buffer);
 				VectorDenseDouble workd = new VectorDenseDouble(lwork + buffer);
 				//固有値問題を解く
-				egv.m_info = SytatorEgvSolve(A.m_gmsl, ip_B, egv.m_values.m_gmsl, ip_Vecs, egv.m_ifail.m_gmsl, egv.m_min, egv.m_max, egv.m_il, egv.m_iu, egv.m_eps, workd.m_gmsl, rwork.m_gmsl, iwork.m_gmsl, null_H2 == null ? 0: null_H2.m_gmsl);
+				egv.m_info = SytatorEgvSolve(A.m_gmsl, ip_B, egv.m_values.m_gmsl, ip_Vecs, egv.m_ifail.m_gmsl, egv.m_min, egv.m_max, egv.m_il, egv.m_iu, egv.m_eps, workd.m_gmsl, rwork.m_gmsl, iwork.m_gmsl, bandQ == null ? 0: bandQ.m_gmsl);
 				// The native solver writes the number of eigenvalues found into iwork[2]. This
 				// must be read before iwork is disposed on the next line.
 				egv.m_count = iwork[2];
 				// The band-only scratch matrix and all three work buffers are released before the
 				// error check. This way a negative code does not leave them allocated.
-				if(null_H2 != null) null_H2.Dispose();
+				if(bandQ != null) bandQ.Dispose();
 				rwork.Dispose();workd.Dispose();iwork.Dispose();
 				// エラーが発生した場合
 				if(egv.m_info < 0){info = egv.m_info;egv.Dispose();MException.Throw("EgvSolver.Solve()がエラーになりました(" + info + ")");}
