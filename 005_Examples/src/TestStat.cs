@@ -75,7 +75,7 @@ namespace Examples {
             for (int tp = 1; tp <= PARAMNUM; tp++) {
                 // Each column gets its own seed, 7777+tp, so the columns are independent with
                 // standard deviation tp.
-                RandomNumber r = new RandomNumber((RandomNumber.GENERATOR) 9437184, (uint) (7777 + tp));
+                RandomNumber r = new RandomNumber(RandomNumber.GENERATOR.MT2203, (uint) (7777 + tp));
                 DataMatrix1.Columns[tp] = r.GenerateGaussian(RpMu, 0.0, tp);
                 // GenerateGaussian fills RpMu; this confirms that the column assignment took the
                 // values.
@@ -238,7 +238,7 @@ namespace Examples {
             MatrixDenseGeneralDouble DataMatrix1 = new MatrixDenseGeneralDouble(DATANUM, PARAMNUM);
 
             for (int tp = 1; tp <= PARAMNUM; tp++) {
-                RandomNumber r = new RandomNumber((RandomNumber.GENERATOR) 9437184, (uint) (7777 + tp));
+                RandomNumber r = new RandomNumber(RandomNumber.GENERATOR.MT2203, (uint) (7777 + tp));
                 // Odd columns are Gaussian and even columns are binomial, giving a mix of
                 // correlated and uncorrelated data.
                 if (tp % 2 == 1) r.GenerateGaussian(RpMu, 0.0, tp);
