@@ -1,4 +1,4 @@
-/* Sytator.C++: discrete Fourier transforms behind Moldft.cs (SytatorFft*), handed to FFTW3.
+/* Sytator.C++: discrete Fourier transforms behind _DFT.cs (SytatorFft*), handed to FFTW3.
    Domain 32 = complex input, 33 = real input; the output is always the full complex spectrum
    (for real input conjugate-even). Data are column-major (first index fastest), pages one after
    another; indices come as L 0-based values after adding ixAdd. Out of place:
