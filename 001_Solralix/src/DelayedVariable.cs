@@ -136,7 +136,7 @@ namespace Solralix
 			// The history is walked backward from the newest sample, and the volume is accumulated
 			// with trapezoid-averaged velocities until V is covered.
 			for( int i = m_Count - 1; i > 0; i -- ) {
-				double dVelocityM = (double)( m_Values[i-1] + m_Values[i] ) / 2.0;
+				double dVelocityM = ( m_Values[i-1] + m_Values[i] ) / 2.0;
 				double dTimeDiff  = m_Times[i] - m_Times[i-1];
 				dSumVolume  += dVelocityM * dTimeDiff;
 				dTimeTotal  += dTimeDiff; 
