@@ -1,10 +1,10 @@
 /* Sytator.C++: eigenvalue problems (EgvSolver.cs) through LAPACK.
    Symmetric / symmetric band: dsyevx (B: dsygvx); Hermite / complex band: zheevx (B: zhegvx);
    general: ?geev (B: ?ggev). Band matrices are densified, so q is not needed.
-   Two passes: with work = rwork = 0 the sizes of the 12th (rwork) and 11th (work) arguments'
-   buffers and of iwork are written to iwork[2], [3], [4] (0-based) and 0 is returned; the second pass solves,
-   writes the eigenvalue count to iwork[1] and returns LAPACK's info. The LAPACKE drivers
-   allocate their own workspace. */
+   Two passes: with work = rwork = 0 the sizes of rwork (12th argument), work (11th) and iwork
+   are written to iwork[2], [3], [4] (0-based) and 0 is returned; the second pass solves, writes
+   the eigenvalue count to iwork[1] and returns LAPACK's info. The LAPACKE drivers allocate
+   their own workspace. */
 #include <string.h>
 #include "core.h"
 #include "solver.h"
