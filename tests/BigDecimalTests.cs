@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using BigExamples;
 using Examples;
@@ -68,11 +69,12 @@ namespace Sytator.Tests {
             }
         }
 
-        /// <summary>Values held with different precision compare by value.</summary>
+        /// <summary>Values held with different precision compare, and hash, by value.</summary>
         [Fact]
         public void ComparisonAcrossPrecisions() {
             using (new Dialogs()) {
                 Assert.True(D("0.5000") == D("0.5"));
+                Assert.Contains(D("1.50"), new HashSet<BigDecimal> { D("3") / D("2") });
                 Assert.True(D("-0") == D("0"));
                 BigDecimal s20 = D("2").Sqrt(20), s50 = D("2").Sqrt(50);
                 Assert.True(s20 < s50);                  // 1.4142135623730950488 < 1.41421356237309504880168...
@@ -106,9 +108,34 @@ namespace Sytator.Tests {
                 Assert.Equal(0, BigDecimal.CheckNumber(D("-0"))); Assert.False(BigDecimal.IsNumber(D("0")));
                 BigDecimal five = D("5"), inf2 = D("Infinity");
                 Assert.True(ninf < five); Assert.True(inf > five);
+                Assert.False(ninf > inf); Assert.False(ninf >= inf);
                 BigDecimal.RaiseException = true;
                 try { Assert.Throws<MException>(() => inf == inf2); }   // two infinities do not compare
                 finally { BigDecimal.RaiseException = false; }
+            }
+        }
+
+        /// <summary>The type starts under a culture with a decimal comma (its static constructor runs in a fresh domain).</summary>
+        [Fact]
+        public void StartsUnderADecimalCommaCulture() {
+            AppDomain domain = AppDomain.CreateDomain("de-DE", null, AppDomain.CurrentDomain.SetupInformation);
+            try {
+                domain.DoCallBack(StartUnderADecimalComma);
+                Assert.Equal(" 0.15E1", domain.GetData("1.5"));
+            } finally {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        static void StartUnderADecimalComma() {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try {
+                using (new Dialogs()) AppDomain.CurrentDomain.SetData("1.5", D("1.5").ToString(" E"));
+            } catch (Exception e) {
+                AppDomain.CurrentDomain.SetData("1.5", e.GetBaseException().Message);
+            } finally {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

@@ -107,6 +107,24 @@ namespace Sytator.Tests {
             }
         }
 
+        /// <summary>A legend dragged right, then left past its graph's left edge, stops at that edge.</summary>
+        [Fact]
+        public void DraggedLegendStopsAtTheLeftEdgeOfItsGraph() {
+            SellaRexBox box = new SellaRexBox();
+            using (var d = new Dialogs()) box.Run(Decay(), 0.0, 1.0, 0.1);
+            SolralixCanvas c = box.Canvas;
+            Picture(c);                                   // drawing sizes the legend
+            SolralixLegend legend = c.Pages[0].Graphs[0].Legend;
+            SolralixBox parent = (SolralixBox)legend.Parent;
+            int x = (int)c.ClientFromWorldX(legend.Left + legend.Width / 2), y = (int)c.ClientFromWorldY(legend.Top + legend.Height / 2);
+            int edge = (int)c.ClientFromWorldX(parent.Left);
+            foreach (var step in new[] { Tuple.Create("MouseButtonDown", x), Tuple.Create("MouseMove", x + 60),
+                                         Tuple.Create("MouseMove", edge - 100), Tuple.Create("MouseButtonUp", edge - 100) })
+                typeof(SolralixCanvas).GetMethod(step.Item1, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(c, new object[] { null, new MouseEventArgs(MouseButtons.Left, 1, step.Item2, y, 0) });
+            Assert.InRange(legend.Left, parent.Left - 0.5f, parent.Left + 0.5f);
+        }
+
         [Fact]
         public void GraphsFillEachPageBeforeTheNext() {
             SellaRexBox box = new SellaRexBox();

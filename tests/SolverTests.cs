@@ -84,6 +84,11 @@ namespace Sytator.Tests {
             Assert.Equal(1.0, After(o, "b[3]="), 10);
             Assert.True(Math.Abs(After(o, "(B * x - d).NormE() =")) < 1e-12);
             Assert.Equal(2.27607363283981, After(o, "(A * x - c).NormE() ="), 10);
+            using (new Dialogs()) {   // a zero column: A is not of full rank, so no solution is claimed
+                var A = new MatrixDenseGeneralDouble(3, 2);
+                for (int i = 1; i <= 3; i++) A[i, 1] = i;
+                Assert.Throws<MException>(() => LlsSolver.SolveKnownRank(A, new VectorDenseDouble(3)));
+            }
         }
 
         [Fact]

@@ -74,6 +74,15 @@ namespace Sytator.Tests {
                 var bc = new MatrixDenseBandComplex(5, 5, 1, 2);
                 Assert.Equal(new[] { 1, 2, 1, 2 }, new[] { bd.UpperBandSize, bd.LowerBandSize, bc.UpperBandSize, bc.LowerBandSize });
 
+                // a block of a wide matrix from a column past the row count
+                var wide = new MatrixDenseGeneralDouble(2, 4);
+                var widec = new MatrixDenseGeneralComplex(2, 4);
+                for (int i = 1; i <= 2; i++)
+                    for (int j = 1; j <= 4; j++) { wide[i, j] = 10 * i + j; widec[i, j] = new Complex(0, 10 * i + j); }
+                var block = _Matrix.SubMatrix(null, wide, 1, 2, 3, 2);
+                Assert.Equal(new double[] { 13, 14, 23, 24 }, new[] { block[1, 1], block[1, 2], block[2, 1], block[2, 2] });
+                Assert.Equal(new Complex(0, 24), _Matrix.SubMatrix(null, widec, 2, 1, 4, 1)[1, 1]);
+
                 var a = new MatrixDenseGeneralDouble(2, 2);
                 a[1, 1] = 4; a[1, 2] = 1; a[2, 1] = 2; a[2, 2] = 3;
                 var b = new VectorDenseDouble(new double[] { 1, 2 });

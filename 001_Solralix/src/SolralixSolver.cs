@@ -197,12 +197,12 @@ namespace Solralix
 			ds.mkl_common = SolralixAllocCommonMemory( mat_size, maxBlockSize, fSparse, 0 );
 
 			if( fSparse != 0 ) {
-				// The sparse path is set up as unsymmetric and the dense path as symmetric. The
-				// dense handle is allocated even when sparse is enabled, unless serial mode is on.
+				// Both paths are set up as unsymmetric: a finite-difference Jacobian is not symmetric.
+				// The dense handle is allocated even when sparse is enabled, unless serial mode is on.
 				ds.mkl_sparse = SolralixSparseAlloc( maxBlockSize, max_non_zeros, (int)MklSolralixType.SOLRALIX_UNSYMM, ds.mkl_common );
 			}
 			if( fSerial == false ) {
-				ds.mkl_general = SolralixGeneralAlloc( maxBlockSize, (int)MklSolralixType.SOLRALIX_SYMM, ds.mkl_common );
+				ds.mkl_general = SolralixGeneralAlloc( maxBlockSize, (int)MklSolralixType.SOLRALIX_UNSYMM, ds.mkl_common );
 			}
 			pr.SolverTag = ds;
 		}

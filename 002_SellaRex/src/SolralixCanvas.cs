@@ -1393,12 +1393,12 @@ namespace SellaRex
                         Rectangle rc = m_SelectedRectangle;
                         // 水平テスト
                         if ((rc.Left + dx) < m_ParentRectangle.Left)
-                            dx = rc.Left - m_ParentRectangle.Left;	// 左超え
+                            dx = m_ParentRectangle.Left - rc.Left;	// 左超え
                         if ((rc.Right + dx) > m_ParentRectangle.Right)
                             dx = m_ParentRectangle.Right - rc.Right;	// 右超え
                         // 垂直テスト
                         if ((rc.Top + dy) < m_ParentRectangle.Top)
-                            dy = rc.Top - m_ParentRectangle.Top;	// 上超え
+                            dy = m_ParentRectangle.Top - rc.Top;	// 上超え
                         if ((rc.Bottom + dy) > m_ParentRectangle.Bottom)
                             dy = m_ParentRectangle.Bottom - rc.Bottom;	// 下超え
 

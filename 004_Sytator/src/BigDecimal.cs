@@ -1171,7 +1171,9 @@ namespace Sytator
                 return false;
             }
 
-            return (Compare(a, b) >= 0);
+            // Two infinities do not compare (999): that is false too, as for NaN.
+            int ans = Compare(a, b);
+            return (ans >= 0 && ans != 999);
         }
 
         public static bool operator >(BigDecimal a, BigDecimal b)
@@ -1188,7 +1190,8 @@ namespace Sytator
                 }
                 return false;
             }
-            return (Compare(a, b) > 0);
+            int ans = Compare(a, b);
+            return (ans > 0 && ans != 999);
         }
 
         public static bool operator <=(BigDecimal a, BigDecimal b)
@@ -1325,9 +1328,10 @@ namespace Sytator
         /// <returns>ハッシュコード</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the native handle, not the value, so equal values can get
-            // different hashes. That makes this unsuitable as a dictionary key.
-            return (int)this.m_gmsl;
+            // The hash comes from the value (leading digits and exponent), so values that Equals
+            // finds equal get the same hash whatever their precision.
+            int exponent;
+            return ToDouble(out exponent).GetHashCode() ^ exponent;
         }
 
         /// <summary>
@@ -1365,10 +1369,10 @@ namespace Sytator
         static BigDecimal()
         {
             double tmp = double.Epsilon;
-            gDoubleMin = new BigDecimal(tmp.ToString());
+            gDoubleMin = new BigDecimal(tmp.ToString(System.Globalization.CultureInfo.InvariantCulture));
             // DOUBLE_FIG is read from this value's digit count, so it depends on how
             // double.ToString formats double.MaxValue.
-            gDoubleMax = new BigDecimal(double.MaxValue.ToString());
+            gDoubleMax = new BigDecimal(double.MaxValue.ToString(System.Globalization.CultureInfo.InvariantCulture));
             // These fields are still 0 while gDoubleMin and gDoubleMax are being built, so any
             // Reset during construction runs without the margin.
             DOUBLE_FIG = BigDecimal.gDoubleMax.DigitCount();

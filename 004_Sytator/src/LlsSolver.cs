@@ -502,9 +502,8 @@ namespace Sytator
             ////////////////////////////////////////////////
             //  SytatorGeLs() で LAPACK の DGELS ドライバを利用して計算する。
             int result_lapack = SytatorGeLs( (int)trans, A, B, result.m_work.m_gmsl );
-            // Only negative returns are errors. A positive value from this driver is not checked
-            // here.
-            if ( result_lapack < 0 )
+            // A positive value means A is not of full rank, so B holds no solution: an error too.
+            if ( result_lapack != 0 )
             {
                 MException.Throw( "LlsSolver.SolveKnownRank()の計算が失敗しました(" + result_lapack + ")。" );
             }
@@ -1177,11 +1176,11 @@ namespace Sytator
             // Integer work size for the divide-and-conquer driver: 3*mn*nlvl + 11*mn plus the
             // margin. For mn = 100, nlvl is 2, so 600 + 1100 + 64 = 1764 entries.
             int iwork_size = 3 * mn * nlvl + 11 * mn + lwork_margin;
-            // Real work size, used only for complex input. For mn = 100 and nrhs = 1 it is 1000 +
-            // 5000 + 1600 + 75 + 676 + 64 = 8415 doubles. Keep smlsiz in step with the value the
-            // native driver uses, or both sizes are off.
+            // Real work size, used only for complex input. For mn = 100, mx = 200 and nrhs = 1 it
+            // is 1000 + 5000 + 1600 + 75 + max(676, 402) + 64 = 8415 doubles. Keep smlsiz in step
+            // with the value the native driver uses, or both sizes are off.
             int rwork_size = 10 * mn + 2 * mn * smlsiz + 8 * mn * nlvl + 3 * smlsiz * nrhs
-                             + (smlsiz + 1) * (smlsiz + 1) + lwork_margin;
+                             + Math.Max( (smlsiz + 1) * (smlsiz + 1), mx * (1 + nrhs) + 2 * nrhs ) + lwork_margin;
 
             LlsSolver result = new LlsSolver( );
             result.m_eps = eps;

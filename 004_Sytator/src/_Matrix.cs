@@ -66,10 +66,7 @@ public abstract class _Matrix : _Array
 			MException.Throw("SubMatrix の コピー元（S） に null は指定できません。");
 		}
 
-		// Both indices go through the row-based conversion, so J is range-checked against
-		// RowCount, not ColumnCount.
-		S.ToFortranRowIndex(ref I);
-		S.ToFortranRowIndex(ref J);
+		S.ToFortranIndex(ref I, ref J);
 
 		int nColumns = S.ColumnCount;
 		int nRows = S.RowCount;
@@ -129,8 +126,7 @@ public abstract class _Matrix : _Array
 			MException.Throw("SubMatrix の コピー元（S） に null は指定できません。");
 		}
 
-		S.ToFortranRowIndex(ref I);
-		S.ToFortranRowIndex(ref J);
+		S.ToFortranIndex(ref I, ref J);
 
 		int nColumns = S.ColumnCount;
 		int nRows = S.RowCount;
@@ -524,18 +520,20 @@ public abstract class _Matrix : _Array
 
 	/// <summary>
 	/// Reverse direction: turns a 1-based native pair into the configured base. Indices are
-	/// range-checked before the shift.
+	/// range-checked (1..RowCount, 1..ColumnCount) before the shift.
 	/// </summary>
 	internal void FromFortranIndex(ref int i, ref int j)
 	{
-		if ( i >= (int)_Sytator.g_index_base
-			&& j >= (int)_Sytator.g_index_base)
+		if ( i >= 1
+			&& j >= 1)
 		{
 			if ((int)_Sytator.g_index_base == 0)
 			{
-				if ( i < RowCount
-					&& j < ColumnCount)
+				if ( i <= RowCount
+					&& j <= ColumnCount)
 				{
+					i = i - 1;
+					j = j - 1;
 					return;
 				}
 			}
@@ -544,8 +542,6 @@ public abstract class _Matrix : _Array
 				if ( i <= RowCount
 					&& j <= ColumnCount)
 				{
-					i = i - 1;
-					j = j - 1;
 					return;
 				}
 			}
