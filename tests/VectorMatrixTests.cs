@@ -82,6 +82,12 @@ namespace Sytator.Tests {
                 var block = _Matrix.SubMatrix(null, wide, 1, 2, 3, 2);
                 Assert.Equal(new double[] { 13, 14, 23, 24 }, new[] { block[1, 1], block[1, 2], block[2, 1], block[2, 2] });
                 Assert.Equal(new Complex(0, 24), _Matrix.SubMatrix(null, widec, 2, 1, 4, 1)[1, 1]);
+                // a clone's row and column views read the clone, not the original
+                var copy = (MatrixDenseGeneralDouble)wide.Clone();
+                var copyc = (MatrixDenseGeneralComplex)widec.Clone();
+                copy[1, 1] = 9; copyc[1, 1] = Complex.One;
+                Assert.Equal(new[] { 9.0, 11.0 }, new[] { copy.Rows[1][1], wide.Rows[1][1] });
+                Assert.Equal(Complex.One, copyc.Columns[1][1]);
 
                 var a = new MatrixDenseGeneralDouble(2, 2);
                 a[1, 1] = 4; a[1, 2] = 1; a[2, 1] = 2; a[2, 2] = 3;

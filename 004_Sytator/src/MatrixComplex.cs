@@ -21,6 +21,12 @@ public abstract class _MatrixComplex:_Matrix
 		m_type |= _Sytator.SYTATOR_TYPE.TYPE_COMPLEX;
 	}
 
+	internal override void BindVectors()
+	{
+		m_rowVectors = new _VectorsComplex { m_parent = this, m_fColumnVector = false };
+		m_columnVectors = new _VectorsComplex { m_parent = this, m_fColumnVector = true };
+	}
+
 	public MatrixDenseGeneralComplex Transpose()
 	{
 		return Transpose(this);

@@ -20,6 +20,12 @@ public abstract class _MatrixDouble:_Matrix
 		m_type |= _Sytator.SYTATOR_TYPE.TYPE_DOUBLE;
 	}
 
+	internal override void BindVectors()
+	{
+		m_rowVectors = new _VectorsDouble { m_parent = this, m_fColumnVector = false };
+		m_columnVectors = new _VectorsDouble { m_parent = this, m_fColumnVector = true };
+	}
+
 	public _VectorsDouble Rows
 	{
 		get

@@ -328,10 +328,14 @@ public abstract class _Matrix : _Array
 		}
 	}
 
+    internal abstract void BindVectors();
+
     // 複製を作るメソッド
     public _Matrix Clone()
     {
         _Matrix p = (_Matrix)this.MemberwiseClone();
+        // The row and column views are bound to their matrix: the clone gets views of its own.
+        p.BindVectors();
 
         p.UserType = this.UserType;
 
